@@ -1,0 +1,32 @@
+// Stand-in for the zip library Atih.Outils.ZipLib.dll (ZipForge) of the Windows installation, which is not available here.
+// It hands the work on to System.IO.Compression.ZipFile.
+using System.IO;
+using System.IO.Compression;
+
+namespace Quatevia.Outils.ZipLib
+{
+    public class QuateviaZipNetLib
+    {
+        /// <summary>Dossier où l'archive est décompressée.</summary>
+        public string OutputFolder { get; set; }
+
+        /// <summary>Archive à décompresser.</summary>
+        public string ZipFileName { get; set; }
+
+        /// <summary>Décompresse l'archive dans le dossier de sortie ; les fichiers présents sont remplacés.</summary>
+        public void Unzip()
+        {
+            Directory.CreateDirectory(OutputFolder);
+            using (ZipArchive archive = ZipFile.OpenRead(ZipFileName))
+            {
+                foreach (ZipArchiveEntry entree in archive.Entries)
+                {
+                    if (entree.Name.Length > 0)
+                    {
+                        entree.ExtractToFile(Path.Combine(OutputFolder, entree.Name), true);
+                    }
+                }
+            }
+        }
+    }
+}
