@@ -73,15 +73,15 @@ namespace Quatevia.ENCC.AramisBase.IHM
                     dialogue.Text = "Paramètres de la plateforme e-PMSI";
                     dialogue.FormBorderStyle = FormBorderStyle.FixedDialog;
                     dialogue.StartPosition = FormStartPosition.CenterParent;
-                    dialogue.ClientSize = new Size(520, 130);
+                    dialogue.ClientSize = new Size(580, 130);
                     dialogue.MinimizeBox = false;
                     dialogue.MaximizeBox = false;
 
                     TextBox txtEnvironnement = AjouterChamp(dialogue, "Environnement (vide en production) :", paramSrv.ObtenirEnvironnementPMSI(), 15);
                     TextBox txtDossier = AjouterChamp(dialogue, "Dossier de la plateforme :", paramSrv.ObtenirDossierPlateforme(), 50);
 
-                    Button btnOk = new Button { Text = "Enregistrer", DialogResult = DialogResult.OK, Location = new Point(326, 92), Width = 90 };
-                    Button btnAnnuler = new Button { Text = "Annuler", DialogResult = DialogResult.Cancel, Location = new Point(422, 92), Width = 90 };
+                    Button btnOk = new Button { Text = "Enregistrer", DialogResult = DialogResult.OK, Location = new Point(386, 92), Width = 90 };
+                    Button btnAnnuler = new Button { Text = "Annuler", DialogResult = DialogResult.Cancel, Location = new Point(482, 92), Width = 90 };
                     dialogue.Controls.Add(btnOk);
                     dialogue.Controls.Add(btnAnnuler);
                     dialogue.AcceptButton = btnOk;
@@ -111,8 +111,8 @@ namespace Quatevia.ENCC.AramisBase.IHM
             base.OnLoad(e);
             if (trvMenu != null)
             {
-                ClientSize = new Size(1060, 720);
-                _conteneur.SplitterDistance = 280;
+                ClientSize = new Size(1250, 780);
+                _conteneur.SplitterDistance = 250;
                 MAJ_InfoTitre();
                 TreeViewMenu.GetInstance().GererAffichageMenu();
             }
@@ -195,8 +195,8 @@ namespace Quatevia.ENCC.AramisBase.IHM
 
         private static TextBox AjouterChamp(Form dialogue, string libelle, string valeur, int haut)
         {
-            dialogue.Controls.Add(new Label { Text = libelle, Location = new Point(10, haut + 3), Width = 200 });
-            TextBox champ = new TextBox { Text = valeur, Location = new Point(215, haut), Width = 295 };
+            dialogue.Controls.Add(new Label { Text = libelle, Location = new Point(10, haut + 3), Width = 260 });
+            TextBox champ = new TextBox { Text = valeur, Location = new Point(275, haut), Width = 295 };
             dialogue.Controls.Add(champ);
             return champ;
         }

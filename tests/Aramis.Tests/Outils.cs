@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Quatevia.ENCC.AramisBase.DOMAINE;
@@ -51,6 +53,74 @@ namespace Aramis.Tests
             {
                 AppDomain.CurrentDomain.ExecuteAssembly(typeof(Quatevia.ENCC.Aramis.frmAramis).Assembly.Location, new[] { "calcsign" });
             }
+        }
+    }
+
+    /// <summary>
+    /// La fenêtre principale telle que Program la construit, et ses écrans.
+    /// </summary>
+    public static class Fenetre
+    {
+        public static Quatevia.ENCC.Aramis.frmAramis Ouvrir()
+        {
+            Quatevia.ENCC.Aramis.frmAramis fenetre = new Quatevia.ENCC.Aramis.frmAramis(Quatevia.ENCC.Aramis.Properties.Resources.Menu);
+            fenetre.Show();
+            Application.DoEvents();
+            return fenetre;
+        }
+
+        /// <summary>Clique sur le noeud du menu de l'écran et rend l'écran ouvert.</summary>
+        public static T Ecran<T>(Form fenetre) where T : Control
+        {
+            TreeView menu = (TreeView)fenetre.Controls.Find("trvMenu", true)[0];
+            TreeNode noeud = menu.Nodes.Cast<TreeNode>().First(n => n.Name == typeof(T).FullName);
+            typeof(Quatevia.ENCC.AramisBase.IHM.frmAramisBase).GetMethod("trvMenu_NodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(fenetre, new object[] { menu, new TreeNodeMouseClickEventArgs(noeud, MouseButtons.Left, 1, 0, 0) });
+            Application.DoEvents();
+            return (T)fenetre.Controls.Find(typeof(T).Name, true)[0];
+        }
+
+        /// <summary>Déclenche le gestionnaire d'événement d'un écran, comme un clic.</summary>
+        public static void Cliquer(Control ecran, string gestionnaire)
+        {
+            ecran.GetType().GetMethod(gestionnaire, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ecran, new object[] { ecran, EventArgs.Empty });
+            Application.DoEvents();
+        }
+
+        public static T Champ<T>(Control ecran, string nom) where T : Control
+        {
+            return (T)ecran.Controls.Find(nom, true)[0];
+        }
+    }
+
+    /// <summary>
+    /// Fichiers d'entrée écrits par les tests.
+    /// </summary>
+    public static class Jeux
+    {
+        public const string FINESS = "750000019";
+        public const string FINESS_GEO = "750000027";
+
+        /// <summary>Export ARCAnH HAD d'un établissement de statut EX_DG ou EX_OQN.</summary>
+        public static string Arcanh(string zip, string statut)
+        {
+            return Zip(zip, "arcanh_had.txt",
+                "ETAB;" + FINESS + ";HAD Exemple;" + statut + ";2016\n" +
+                "GEO;" + FINESS_GEO + "\n" +
+                "SA;93531011;Infirmiers salariés;SALARIE;SUIVI_MINUTES\n" +
+                "SA;93531012;Aides-soignants salariés;SALARIE;SUIVI_MINUTES\n" +
+                "SA;93531021;Infirmiers libéraux;LIBERALE;SUIVI_MONTANTS\n" +
+                "SA;9221235;Laboratoire;SA_COMPTAGE_MT;\n");
+        }
+
+        public static string Zip(string zip, string entree, string contenu)
+        {
+            using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+            using (StreamWriter ecrivain = new StreamWriter(archive.CreateEntry(entree).Open()))
+            {
+                ecrivain.Write(contenu);
+            }
+            return zip;
         }
     }
 
