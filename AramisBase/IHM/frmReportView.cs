@@ -33,16 +33,18 @@ namespace Quatevia.ENCC.AramisBase.IHM
             _grille.Dock = DockStyle.Fill;
             _grille.ReadOnly = true;
             _grille.AllowUserToAddRows = false;
-            _grille.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
+            _grille.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
 
-            _lienHtml = new LinkLabel();
-            _lienHtml.Dock = DockStyle.Bottom;
-            _lienHtml.Height = 24;
-            _lienHtml.Text = "Ouvrir le rapport complet";
+            _lienHtml = new LinkLabel { Text = "Ouvrir le rapport complet", Location = new Point(8, 10), AutoSize = true };
             _lienHtml.LinkClicked += lienHtml_LinkClicked;
+            Button btnFermer = new Button { Text = "Fermer", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
+            Panel bas = new Panel { Dock = DockStyle.Bottom, Height = 30, Padding = new Padding(4) };
+            bas.Controls.Add(_lienHtml);
+            bas.Controls.Add(btnFermer);
+            CancelButton = btnFermer;
 
             Controls.Add(_grille);
-            Controls.Add(_lienHtml);
+            Controls.Add(bas);
         }
 
         public Module ModuleRapport { get; set; }

@@ -1,6 +1,5 @@
 using System.Data;
 using System.IO;
-using System.Windows.Forms;
 using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Xsl;
@@ -8,14 +7,14 @@ using System.Xml.Xsl;
 namespace Quatevia.ENCC.AramisBase.SERVICE
 {
     /// <summary>
-    /// Rapports HTML des contrôles, mis en forme par la feuille IHM/SyntheseErreur.xslt installée avec le logiciel.
+    /// Rapports HTML des contrôles, mis en forme par la feuille IHM/SyntheseErreur.xslt installée avec le logiciel (dossier Etat.CheminApplication).
     /// </summary>
     internal static class RapportHtml
     {
         public static void Generer(DataSet donnees, string fichierHtml, XsltArgumentList parametres)
         {
             XslCompiledTransform xslt = new XslCompiledTransform();
-            xslt.Load(Path.Combine(Application.StartupPath, "IHM", "SyntheseErreur.xslt"));
+            xslt.Load(Path.Combine(Etat.CheminApplication, "IHM", "SyntheseErreur.xslt"));
 
             MemoryStream xml = new MemoryStream();
             donnees.WriteXml(xml);

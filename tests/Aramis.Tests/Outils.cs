@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Quatevia.ENCC.AramisBase.DOMAINE;
 using Quatevia.ENCC.AramisBase.SERVICE;
@@ -115,12 +116,86 @@ namespace Aramis.Tests
 
         public static string Zip(string zip, string entree, string contenu)
         {
+            return Zip(zip, new Dictionary<string, string> { { entree, contenu } });
+        }
+
+        public static string Zip(string zip, Dictionary<string, string> entrees)
+        {
             using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
-            using (StreamWriter ecrivain = new StreamWriter(archive.CreateEntry(entree).Open()))
             {
-                ecrivain.Write(contenu);
+                foreach (KeyValuePair<string, string> entree in entrees)
+                {
+                    using (StreamWriter ecrivain = new StreamWriter(archive.CreateEntry(entree.Key).Open()))
+                    {
+                        ecrivain.Write(entree.Value);
+                    }
+                }
             }
             return zip;
+        }
+
+        /// <summary>
+        /// Séjours PMSI de l'archive : numéro, entrée, sortie (vide : séjour non terminé), séquences (début, fin).
+        /// 101 : deux séquences en 2016 ; 102 : non terminé ; 103 : commencé en 2015.
+        /// </summary>
+        public static readonly string[][] Sejours =
+        {
+            new[] { "101", "05012016", "20022016", "05012016", "31012016", "01022016", "20022016" },
+            new[] { "102", "10032016", "", "10032016", "" },
+            new[] { "103", "01112015", "15012016", "01112015", "15012016" }
+        };
+
+        /// <summary>
+        /// Paire d'archives PAPRICA &lt;nom&gt;.in.zip (RPSS) / &lt;nom&gt;.out.zip (TRA, LEG avec une anomalie) du FINESS géographique,
+        /// identifiants sur 9 caractères (ex-DG) ou 20 (ex-OQN).
+        /// </summary>
+        public static void ArchivePmsi(string dossier, string nom, int mois, int longueurId, bool avecRpss = true, bool avecTra = true)
+        {
+            string baseFichiers = FINESS_GEO + ".2016." + mois;
+            StringBuilder rpss = new StringBuilder();
+            StringBuilder tra = new StringBuilder();
+            int numSequentiel = 0;
+            foreach (string[] sejour in Sejours)
+            {
+                string id = sejour[0].PadLeft(longueurId, '0');
+                numSequentiel++;
+                rpss.AppendLine(Zones(110, 3, FINESS_GEO, 41, id, 85, sejour[1], 95, sejour[2], 103, sejour[2] == "" ? "" : "8"));
+                for (int i = 3; i < sejour.Length; i += 2)
+                {
+                    string sequence = ((i - 1) / 2).ToString("0000");
+                    tra.AppendLine(longueurId == 9
+                        ? Zones(100, 0, id, 18, numSequentiel.ToString("00000"), 28, sequence, 64, sejour[1], 74, sejour[2], 84, sejour[i], 92, sejour[i + 1])
+                        : Zones(100, 0, id, 20, numSequentiel.ToString("00000"), 25, sequence, 61, sejour[1], 71, sejour[2], 81, sejour[i], 89, sejour[i + 1]));
+                }
+            }
+            Directory.CreateDirectory(dossier);
+            Dictionary<string, string> entree = new Dictionary<string, string>();
+            if (avecRpss)
+            {
+                entree.Add(baseFichiers + ".rpss.txt", rpss.ToString());
+            }
+            Zip(Path.Combine(dossier, nom + ".in.zip"), entree);
+            Dictionary<string, string> sortie = new Dictionary<string, string>
+            {
+                { baseFichiers + ".leg", "000000102;W0123;Date de sortie du séjour absente\n" },
+                { baseFichiers + ".rapss", "RAPSS\n" }
+            };
+            if (avecTra)
+            {
+                sortie.Add(baseFichiers + ".tra", tra.ToString());
+            }
+            Zip(Path.Combine(dossier, nom + ".out.zip"), sortie);
+        }
+
+        /// <summary>Ligne à zones de longueur fixe : position (base 0), valeur, ...</summary>
+        private static string Zones(int longueur, params object[] zones)
+        {
+            char[] ligne = new string(' ', longueur).ToCharArray();
+            for (int i = 0; i < zones.Length; i += 2)
+            {
+                ((string)zones[i + 1]).CopyTo(0, ligne, (int)zones[i], ((string)zones[i + 1]).Length);
+            }
+            return new string(ligne);
         }
     }
 

@@ -81,7 +81,7 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (FC_admin) { s = (Convert.ToInt32(r.NumsejourHAD) + 1000000000) + ";"; }
                     i = (i == 3) ? 1 : i+1;
                     //montant > 0 pour commencer
-                    decimal montant = (Convert.ToDecimal(rnd.Next(10, 99) + "." + rnd.Next(0, 200)));
+                    decimal montant = (Convert.ToDecimal(rnd.Next(10, 99) + "." + rnd.Next(0, 200), System.Globalization.CultureInfo.InvariantCulture));
                     if (conventions[i.ToString()] == maxConvention[i.ToString()])
                     { continue; }
                     if (conventions[i.ToString()] + montant > maxConvention[i.ToString()])
@@ -134,7 +134,7 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (FC_admin) { s = (Convert.ToInt32(r.NumsejourHAD) + 1000000000) + ";"; }
                     i = (i ==20) ? 10 : i + 1;
                     //montant > 0 pour commencer
-                    decimal montant = (Convert.ToDecimal(rnd.Next(100, 200) + "." + rnd.Next(0, 200)));
+                    decimal montant = (Convert.ToDecimal(rnd.Next(100, 200) + "." + rnd.Next(0, 200), System.Globalization.CultureInfo.InvariantCulture));
                     if (conventions[i.ToString()] == maxConvention[i.ToString()])
                     { continue; }
                     if (conventions[i.ToString()] + montant > maxConvention[i.ToString()])
@@ -338,7 +338,7 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (FC_admin) { s = (Convert.ToInt32(r.NumsejourHAD) + 1000000000) + ";"; }
                     i = (i == 3) ? 1 : i + 1;
                     //montant > 0 pour commencer
-                    decimal montant = (Convert.ToDecimal(rnd.Next(10, 99) + "." + rnd.Next(0, 200)));
+                    decimal montant = (Convert.ToDecimal(rnd.Next(10, 99) + "." + rnd.Next(0, 200), System.Globalization.CultureInfo.InvariantCulture));
                     if (conventions[i.ToString()] == maxConvention[i.ToString()])
                     { continue; }
                     if (conventions[i.ToString()] + montant > maxConvention[i.ToString()])
@@ -440,7 +440,7 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (FC_admin) { s = (Convert.ToInt32(r.NumsejourHAD) + 1000000000) + ";"; }
                     i = (i == 20) ? 10 : i + 1;
                     //montant > 0 pour commencer
-                    decimal montant = (Convert.ToDecimal(rnd.Next(100, 200) + "." + rnd.Next(0, 200)));
+                    decimal montant = (Convert.ToDecimal(rnd.Next(100, 200) + "." + rnd.Next(0, 200), System.Globalization.CultureInfo.InvariantCulture));
                     if (conventions[i.ToString()] == maxConvention[i.ToString()])
                     { continue; }
                     if (conventions[i.ToString()] + montant > maxConvention[i.ToString()])
