@@ -159,7 +159,7 @@ namespace Aramis.Tests
             {
                 string id = sejour[0].PadLeft(longueurId, '0');
                 numSequentiel++;
-                rpss.AppendLine(Zones(110, 3, FINESS_GEO, 41, id, 85, sejour[1], 95, sejour[2], 103, sejour[2] == "" ? "" : "8"));
+                rpss.AppendLine(Zones(110, 3, FINESS, 41, id, 85, sejour[1], 95, sejour[2], 103, sejour[2] == "" ? "" : "8"));
                 for (int i = 3; i < sejour.Length; i += 2)
                 {
                     string sequence = ((i - 1) / 2).ToString("0000");
@@ -185,6 +185,30 @@ namespace Aramis.Tests
                 sortie.Add(baseFichiers + ".tra", tra.ToString());
             }
             Zip(Path.Combine(dossier, nom + ".out.zip"), sortie);
+        }
+
+        /// <summary>
+        /// Etablissement de statut EX_DG ou EX_OQN dont l'ARCAnH et une archive PMSI de test (séjours 101 à 103) sont importés,
+        /// comme le font leurs écrans ; les étapes sont validées.
+        /// </summary>
+        public static void ImporterArcanhEtPmsi(string dossier, string statut)
+        {
+            new Quatevia.ENCC.Aramis.Service.ImporterArcanhHADSrv().ImportArcanHHAD(Arcanh(Path.Combine(dossier, "arcanh.zip"), statut));
+            ArchivePmsi(Path.Combine(dossier, "sauvegarde"), "archive", 12, statut == "EX_DG" ? 9 : 20);
+            string pmsi = Path.Combine(dossier, "pmsi");
+            foreach (string sens in new[] { "in", "out" })
+            {
+                new Quatevia.Outils.ZipLib.QuateviaZipNetLib { OutputFolder = pmsi, ZipFileName = Path.Combine(dossier, "sauvegarde", "archive." + sens + ".zip") }.Unzip();
+            }
+            new Quatevia.ENCC.Aramis.Service.RPSSSrv().Enregistrer(Path.Combine(pmsi, FINESS_GEO + ".2016.12.rpss.txt"));
+            new Quatevia.ENCC.Aramis.Service.TRASrv().Enregistrer(Path.Combine(pmsi, FINESS_GEO + ".2016.12.tra"));
+            Etat.EtabEnCours.PeriodeMois = 12;
+            Etat.EtabEnCours.PeriodeAnnee = 2016;
+            Etat.EtabEnCours.PeriodeModeTest = true;
+            new EtablissementSrv().Enregistrer(Etat.EtabEnCours);
+            EtapeSrv etapes = new EtapeSrv();
+            etapes.ValiderEtape(EnumEtape.ARCANH);
+            etapes.ValiderEtape(EnumEtape.ImportPMSI);
         }
 
         /// <summary>Ligne à zones de longueur fixe : position (base 0), valeur, ...</summary>

@@ -2,7 +2,7 @@ namespace Quatevia.ENCC.Aramis.Service {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Controle {
+    internal class Controle : Quatevia.ENCC.AramisBase.SERVICE.Controle {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
