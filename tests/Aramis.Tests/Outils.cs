@@ -32,7 +32,7 @@ namespace Aramis.Tests
             Etat.EtabEnCours = new EtablissementSrv().RecupererEtabEnCours() ?? new Etablissement();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Environment.CurrentDirectory = _dossierInitial;
             Directory.Delete(Dossier, true);
@@ -91,6 +91,15 @@ namespace Aramis.Tests
         public static T Champ<T>(Control ecran, string nom) where T : Control
         {
             return (T)ecran.Controls.Find(nom, true)[0];
+        }
+
+        /// <summary>Importe un fichier par le contrôle d'import de l'écran, comme son bouton Enregistrer ; rend le résultat du contrôle.</summary>
+        public static dsControle Importer(Control ecran, string controle, string fichier)
+        {
+            Quatevia.ENCC.AramisBase.IHM.ucImportFichier import = Champ<Quatevia.ENCC.AramisBase.IHM.ucImportFichier>(ecran, controle);
+            import.CheminTextBox = fichier;
+            import.GererImportFichier();
+            return import.DsControle;
         }
     }
 
@@ -195,7 +204,7 @@ namespace Aramis.Tests
         {
             new Quatevia.ENCC.Aramis.Service.ImporterArcanhHADSrv().ImportArcanHHAD(Arcanh(Path.Combine(dossier, "arcanh.zip"), statut));
             ArchivePmsi(Path.Combine(dossier, "sauvegarde"), "archive", 12, statut == "EX_DG" ? 9 : 20);
-            string pmsi = Path.Combine(dossier, "pmsi");
+            string pmsi = Etat.EtabEnCours.CheminEtablissement + "PMSI/";
             foreach (string sens in new[] { "in", "out" })
             {
                 new Quatevia.Outils.ZipLib.QuateviaZipNetLib { OutputFolder = pmsi, ZipFileName = Path.Combine(dossier, "sauvegarde", "archive." + sens + ".zip") }.Unzip();
@@ -234,6 +243,8 @@ namespace Aramis.Tests
         public readonly List<string> Titres = new List<string>();
         public readonly List<string> Textes = new List<string>();
         public DialogResult Reponse = DialogResult.Yes;
+        /// <summary>Réponse aux autres fenêtres modales (choix de dossier, rapport).</summary>
+        public DialogResult ReponseDialogue = DialogResult.Cancel;
 
         /// <param name="principale">Fenêtre qui ne doit pas être fermée.</param>
         public BoitesMessage(Form principale = null)
@@ -259,7 +270,7 @@ namespace Aramis.Tests
                 FieldInfo texte = fenetre.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 Titres.Add(fenetre.Text);
                 Textes.Add(texte != null ? (string)texte.GetValue(fenetre) : fenetre.GetType().Name);
-                fenetre.DialogResult = texte != null ? Reponse : DialogResult.Cancel;
+                fenetre.DialogResult = texte != null ? Reponse : ReponseDialogue;
             }
         }
 

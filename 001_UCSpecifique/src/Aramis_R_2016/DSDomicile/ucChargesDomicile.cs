@@ -198,7 +198,7 @@ namespace Quatevia.ENCC.Aramis
 
 
                 fImpCharge1MatLoc.NomFichierExportCSV =
-                    new FileInfo(fImpCharge1MatLoc.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv"));
+                    new FileInfo(fImpCharge1MatLoc.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv"));
 
 
 
@@ -228,7 +228,7 @@ namespace Quatevia.ENCC.Aramis
 
 
                 fImpCharge2MatAchat.NomFichierExportCSV =
-                    new FileInfo(fImpCharge2MatAchat.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv"));
+                    new FileInfo(fImpCharge2MatAchat.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv"));
 
 
 
@@ -256,7 +256,7 @@ namespace Quatevia.ENCC.Aramis
 
 
                 fImpCharge3Autres.NomFichierExportCSV =
-                    new FileInfo(fImpCharge3Autres.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv"));
+                    new FileInfo(fImpCharge3Autres.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv"));
 
 
 
@@ -284,7 +284,7 @@ namespace Quatevia.ENCC.Aramis
 
 
                 fImpCharge4CptTiers.NomFichierExportCSV =
-                    new FileInfo(fImpCharge4CptTiers.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv"));
+                    new FileInfo(fImpCharge4CptTiers.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv"));
 
 
 
@@ -312,7 +312,7 @@ namespace Quatevia.ENCC.Aramis
 
 
                 fImpCharge4bis.NomFichierExportCSV =
-                    new FileInfo(fImpCharge4bis.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv"));
+                    new FileInfo(fImpCharge4bis.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv"));
 
 
 
@@ -340,7 +340,7 @@ namespace Quatevia.ENCC.Aramis
 
 
                 fImpFichier8.NomFichierExportCSV =
-                    new FileInfo(fImpFichier8.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv"));
+                    new FileInfo(fImpFichier8.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv"));
 
 
 
@@ -380,7 +380,7 @@ namespace Quatevia.ENCC.Aramis
 
                 if (folderBrowser.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                 {
-                    file = folderBrowser.SelectedPath + @"\ExportArcanh_Phase6_HAD.txt";
+                    file = Path.Combine(folderBrowser.SelectedPath, "ExportArcanh_Phase6_HAD.txt");
 
                     if (File.Exists(file))
                     {
@@ -423,7 +423,7 @@ namespace Quatevia.ENCC.Aramis
                     }
                     _repExportArcanh = folderBrowser.SelectedPath;
 
-                    MessageEnc.MessageInfo("Information", "Le fichier " + folderBrowser.SelectedPath + @"\ExportArcanh_Phase6_HAD.txt" + " a été généré avec succès");
+                    MessageEnc.MessageInfo("Information", "Le fichier " + file + " a été généré avec succès");
                     System.Diagnostics.Process.Start(folderBrowser.SelectedPath);
                 }
 

@@ -10,7 +10,6 @@ using Quatevia.ENCC.Aramis.DOMAINE;
 using Quatevia.ENCC.AramisBase.DOMAINE;
 using Quatevia.ENCC.AramisBase.Common;
 using Quatevia.ENCC.AramisBase.SERVICE;
-using Quatevia.ENCC.Aramis.SERVICE;
 namespace Quatevia.ENCC.Aramis.Service
 {
     public class Fichier1_Srv : FicEntreeBase_Srv

@@ -2,13 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Quatevia.BO.Utilitaires;
 using Quatevia.ENCC.Aramis.DOMAINE;
 using Quatevia.ENCC.AramisBase.DOMAINE;
 using Quatevia.ENCC.AramisBase.SERVICE;
-using Quatevia.ENCC.AramisBase.SERVICE.Requetes;
 using Quatevia.ENCC.AramisBase.Common;
-using Quatevia.ENCC.AramisBase.SERVICE.PMSI_BD;
 using Rapport=Quatevia.ENCC.AramisBase.DOMAINE.Rapport;
 using System.Data;
 
