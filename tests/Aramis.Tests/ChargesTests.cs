@@ -43,27 +43,7 @@ namespace Aramis.Tests
 
         private dsControle Importer(string controle, params string[] lignes)
         {
-            string fichier = Fichier(controle + ".txt");
-            File.WriteAllLines(fichier, lignes);
-            return Fenetre.Importer(_ecran, controle, fichier);
-        }
-
-        private static List<string> Codes(dsControle ds)
-        {
-            return ds.ERREUR_SYNTHESE.Rows.Cast<DataRow>().Select(erreur => (string)erreur["Code"]).ToList();
-        }
-
-        /// <summary>Lignes de données d'un rapport, valeurs séparées par ;</summary>
-        private static List<string> Rapport(dsControle ds, string numRapport)
-        {
-            DataRow rapport = ds.Tables["RAPPORT"].Rows.Cast<DataRow>().Single(r => (string)r["NumRapport"] == numRapport);
-            return rapport.GetChildRows("RAPPORT_LIGNE").Where(ligne => !(bool)ligne["Entete"])
-                .Select(ligne => string.Join(";", ligne.GetChildRows("LIGNE_CELLULE").Select(c => (string)c["Valeur"]))).ToList();
-        }
-
-        private static List<List<object>> Lignes(string requete)
-        {
-            return Etat.BaseEtab.Selection(requete);
+            return Resultat.Importer(_ecran, controle, Fichier(controle + ".txt"), lignes);
         }
 
         private static string Id(string sejour)
@@ -76,10 +56,10 @@ namespace Aramis.Tests
         {
             dsControle ds = Importer("fImpCharge1MatLoc", "101;1;05012016;20022016;1;450,00", "102;2;10032016;30062016;2;1200,50", "103;3;01112015;15012016;1;300,00");
 
-            Assert.Empty(Codes(ds));
-            Assert.Equal(new[] { Id("101"), Id("102"), Id("103") }, Lignes("SELECT IdentSej FROM CHARGE1 ORDER BY id").Select(l => l[0]));
-            Assert.Equal(new[] { "450,00", "1200,50", "300,00" }, Rapport(ds, "R001").Select(l => l.Split(';')[1]));
-            Assert.Equal(new[] { "47", "113", "76" }, Rapport(ds, "R002").Select(l => l.Split(';')[1]));
+            Assert.Empty(Resultat.Codes(ds));
+            Assert.Equal(new[] { Id("101"), Id("102"), Id("103") }, Etat.BaseEtab.Selection("SELECT IdentSej FROM CHARGE1 ORDER BY id").Select(l => l[0]));
+            Assert.Equal(new[] { "450,00", "1200,50", "300,00" }, Resultat.Rapport(ds, "R001").Select(l => l.Split(';')[1]));
+            Assert.Equal(new[] { "47", "113", "76" }, Resultat.Rapport(ds, "R002").Select(l => l.Split(';')[1]));
             Assert.Equal(new[] { "ALMMTL;93531012;450,00", "ALMML;93531012;1200,50", "ALMMPNL;93531012;56,00" },
                          File.ReadAllLines(Etat.EtabEnCours.CheminEtablissement + "Export\\ExportFichier1.txt"));
             Assert.True(new FichierImportSrv().RecupererFichierImportParId(1).ImportOK);
@@ -100,7 +80,7 @@ namespace Aramis.Tests
                 "102;1;10032016;30062016;1;12.5",
                 "999;1;10032016;30062016;1;10,00");
 
-            List<string> codes = Codes(ds);
+            List<string> codes = Resultat.Codes(ds);
             Assert.Contains("F1-C02", codes);
             Assert.Contains("F1-C08", codes);
             Assert.Contains("F1-C07", codes);
@@ -110,7 +90,7 @@ namespace Aramis.Tests
             Assert.Contains("CG004", codes);
             Assert.Contains("F1-CG007", codes);
             Assert.False((bool)ds.ERREUR_SYNTHESE.Rows.Find("F1-C08")["Bloquant"]);
-            Assert.Empty(Lignes("SELECT * FROM CHARGE1"));
+            Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM CHARGE1"));
             Assert.False(new FichierImportSrv().RecupererFichierImportParId(1).ImportOK);
             Assert.False(File.Exists(Etat.EtabEnCours.CheminEtablissement + "Export\\ExportFichier1.txt"));
         }
@@ -119,75 +99,75 @@ namespace Aramis.Tests
         public void Fichier2_AchatsEnregistresEtRegles()
         {
             dsControle ds = Importer("fImpCharge2MatAchat", "101;1;05012016;20022016;1;250,00", "102;2;15032016;15042016;2;800,00", "101;2;05012016;20022016;1;");
-            Assert.Equal(new[] { "F2-C17" }, Codes(ds));
-            Assert.Equal(3, Lignes("SELECT * FROM CHARGE2").Count);
-            Assert.Equal(new[] { "250,00", "800,00", "0" }, Rapport(ds, "R0031").Select(l => l.Split(';')[1]));
-            Assert.Equal(new[] { "47", "79", "0" }, Rapport(ds, "R003").Select(l => l.Split(';')[1]));
+            Assert.Equal(new[] { "F2-C17" }, Resultat.Codes(ds));
+            Assert.Equal(3, Etat.BaseEtab.Selection("SELECT * FROM CHARGE2").Count);
+            Assert.Equal(new[] { "250,00", "800,00", "0" }, Resultat.Rapport(ds, "R0031").Select(l => l.Split(';')[1]));
+            Assert.Equal(new[] { "47", "79", "0" }, Resultat.Rapport(ds, "R003").Select(l => l.Split(';')[1]));
 
             ds = Importer("fImpCharge2MatAchat", "101;1;20022016;05012016;1;250,00", "102;2;15032016;15012017;2;800,00");
-            Assert.Contains("F2-C05", Codes(ds));
-            Assert.Contains("F2-C12", Codes(ds));
-            Assert.Empty(Lignes("SELECT * FROM CHARGE2"));
+            Assert.Contains("F2-C05", Resultat.Codes(ds));
+            Assert.Contains("F2-C12", Resultat.Codes(ds));
+            Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM CHARGE2"));
         }
 
         [Fact]
         public void Fichier3_ConsommationsEnregistreesAvecExportEtRegles()
         {
             dsControle ds = Importer("fImpCharge3Autres", "101;12;150,00;10012016;2;10;", "102;10;820,40;15032016;1;;3400892088310", "103;17;95,00;05012016;4;;", "101;16;60,00;05022016;2;3;");
-            Assert.Empty(Codes(ds));
-            Assert.Equal(new[] { 1, 1, 1, 2 }, Lignes("SELECT NumSequence FROM CHARGE3 ORDER BY id").Select(l => System.Convert.ToInt32(l[0])));
+            Assert.Empty(Resultat.Codes(ds));
+            Assert.Equal(new[] { 1, 1, 1, 2 }, Etat.BaseEtab.Selection("SELECT NumSequence FROM CHARGE3 ORDER BY id").Select(l => System.Convert.ToInt32(l[0])));
             Assert.Contains("SP;93531012;150,00", File.ReadAllLines(Etat.EtabEnCours.CheminEtablissement + "Export\\ExportFichier3.txt"));
 
             ds = Importer("fImpCharge3Autres", "101;16;60,00;12012016;5;;", "103;12;80,00;15102015;1;;", "102;15;40,00;15032016;2;2;1234567", "102;12;6000,00;15032016;2;2;");
-            List<string> codes = Codes(ds);
+            List<string> codes = Resultat.Codes(ds);
             Assert.Contains("F3-C13", codes);
             Assert.Contains("F3-C04", codes);
             Assert.Contains("F3-C22", codes);
             Assert.Contains("F3-C20", codes);
-            Assert.Empty(Lignes("SELECT * FROM CHARGE3"));
+            Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM CHARGE3"));
         }
 
         [Fact]
         public void Fichier4_ChargesEnCompteDeTiersEtRegles()
         {
             dsControle ds = Importer("fImpCharge4CptTiers", "101;30;250,00;10012016;1;", "102;31;120,00;20032016;2;5", "103;30;6000,00;05012016;1;");
-            Assert.Equal(new[] { "F4-C19" }, Codes(ds));
-            Assert.Equal(3, Lignes("SELECT * FROM CHARGE4").Count);
-            Assert.Equal(new[] { "6250,00", "120,00" }, Rapport(ds, "R005").Select(l => l.Split(';')[1]));
+            Assert.Equal(new[] { "F4-C19" }, Resultat.Codes(ds));
+            Assert.Equal(3, Etat.BaseEtab.Selection("SELECT * FROM CHARGE4").Count);
+            Assert.Equal(new[] { "6250,00", "120,00" }, Resultat.Rapport(ds, "R005").Select(l => l.Split(';')[1]));
 
             ds = Importer("fImpCharge4CptTiers", "101;30;0;10012016;1;", "102;31;120,00;20012017;2;5", "101;30;20,00;01012016;1;");
-            Assert.Contains("F4-C03", Codes(ds));
-            Assert.Contains("F4-C15", Codes(ds));
-            Assert.Contains("F4-C04", Codes(ds));
-            Assert.Empty(Lignes("SELECT * FROM CHARGE4"));
+            Assert.Contains("F4-C03", Resultat.Codes(ds));
+            Assert.Contains("F4-C15", Resultat.Codes(ds));
+            Assert.Contains("F4-C04", Resultat.Codes(ds));
+            Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM CHARGE4"));
         }
 
         [Fact]
         public void Fichier4bis_MontantsParSAEtRegles()
         {
             dsControle ds = Importer("fImpCharge4bis", "101;15012016;93531021;85,00", "102;25032016;93531021;120,00", "101;01012016;93531021;10,00");
-            Assert.Equal(new[] { "F4b-C02" }, Codes(ds));
-            Assert.Equal(3, Lignes("SELECT * FROM FICHIER4B").Count);
-            Assert.Equal("93531021;215,00", Assert.Single(Rapport(ds, "R006")));
+            Assert.Equal(new[] { "F4b-C02" }, Resultat.Codes(ds));
+            Assert.Equal(3, Etat.BaseEtab.Selection("SELECT * FROM FICHIER4B").Count);
+            Assert.Equal("93531021;215,00", Assert.Single(Resultat.Rapport(ds, "R006")));
 
             ds = Importer("fImpCharge4bis", "103;10012016;ABC;50,00", "102;25012017;93531021;10,00");
-            Assert.Contains("F4b-CG005", Codes(ds));
-            Assert.Contains("F4b-C08", Codes(ds));
-            Assert.Empty(Lignes("SELECT * FROM FICHIER4B"));
+            Assert.Contains("F4b-CG005", Resultat.Codes(ds));
+            Assert.Contains("F4b-C08", Resultat.Codes(ds));
+            Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM FICHIER4B"));
         }
 
         [Fact]
         public void Fichier8_UOParSAMedicoTechniqueEtRegles()
         {
             dsControle ds = Importer("fImpFichier8", "101;9221235;12;15012016", "102;9221235;4;20032016");
-            Assert.Empty(Codes(ds));
-            Assert.Equal(new object[] { 16L }, Lignes("SELECT SUM(Nb_UO) FROM FICHIER8")[0].ToArray());
-            Assert.Equal("16;9221235", Assert.Single(Rapport(ds, "R019")));
+            Assert.Empty(Resultat.Codes(ds));
+            Assert.Equal(new object[] { 16L }, Etat.BaseEtab.Selection("SELECT SUM(Nb_UO) FROM FICHIER8")[0].ToArray());
+            Assert.Equal("16;9221235", Assert.Single(Resultat.Rapport(ds, "R019")));
 
             ds = Importer("fImpFichier8", "101;9221235;0;15012016", "102;93531011;4;20032016");
-            Assert.Contains("F8-C01", Codes(ds));
-            Assert.Contains("F8-C02", Codes(ds));
-            Assert.Empty(Lignes("SELECT * FROM FICHIER8"));
+            Assert.Contains("F8-C01", Resultat.Codes(ds));
+            Assert.Contains("F8-C02", Resultat.Codes(ds));
+            Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM FICHIER8"));
         }
 
         [Fact]

@@ -93,13 +93,34 @@ namespace Aramis.Tests
             return (T)ecran.Controls.Find(nom, true)[0];
         }
 
-        /// <summary>Importe un fichier par le contrôle d'import de l'écran, comme son bouton Enregistrer ; rend le résultat du contrôle.</summary>
-        public static dsControle Importer(Control ecran, string controle, string fichier)
+    }
+
+    /// <summary>
+    /// Import d'un fichier par un écran et résultat de son contrôle.
+    /// </summary>
+    public static class Resultat
+    {
+        /// <summary>Ecrit les lignes et les importe par le contrôle d'import de l'écran, comme son bouton Enregistrer.</summary>
+        public static dsControle Importer(Control ecran, string controle, string fichier, params string[] lignes)
         {
-            Quatevia.ENCC.AramisBase.IHM.ucImportFichier import = Champ<Quatevia.ENCC.AramisBase.IHM.ucImportFichier>(ecran, controle);
+            File.WriteAllLines(fichier, lignes);
+            Quatevia.ENCC.AramisBase.IHM.ucImportFichier import = Fenetre.Champ<Quatevia.ENCC.AramisBase.IHM.ucImportFichier>(ecran, controle);
             import.CheminTextBox = fichier;
             import.GererImportFichier();
             return import.DsControle;
+        }
+
+        public static List<string> Codes(dsControle ds)
+        {
+            return ds.ERREUR_SYNTHESE.Rows.Cast<System.Data.DataRow>().Select(erreur => (string)erreur["Code"]).ToList();
+        }
+
+        /// <summary>Lignes de données d'un rapport, valeurs séparées par ;</summary>
+        public static List<string> Rapport(dsControle ds, string numRapport)
+        {
+            System.Data.DataRow rapport = ds.Tables["RAPPORT"].Rows.Cast<System.Data.DataRow>().Single(r => (string)r["NumRapport"] == numRapport);
+            return rapport.GetChildRows("RAPPORT_LIGNE").Where(ligne => !(bool)ligne["Entete"])
+                .Select(ligne => string.Join(";", ligne.GetChildRows("LIGNE_CELLULE").Select(c => (string)c["Valeur"]))).ToList();
         }
     }
 

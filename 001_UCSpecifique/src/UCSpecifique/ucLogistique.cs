@@ -79,7 +79,7 @@ namespace Quatevia.ENCC.Aramis
                 _ctrl7 = fic7Srv.ControleFichierLogist7(fImpLogist7.CheminTextBox);
                 fImpLogist7.DsControle = _ctrl7;
                 // le nom du fichier est toujours le meme
-                var nomModifie = fImpLogist7.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv");
+                var nomModifie = fImpLogist7.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv");
                 fImpLogist7.NomFichierExportCSV = new FileInfo(nomModifie);
                 new Fichier7_Srv().GenererCSVStandard(_ctrl7, fImpLogist7.NomFichierExportCSV.FullName);
             }

@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using Quatevia.ENCC.AramisBase.DOMAINE;
 using System.Data;
 using System.IO;
-using Quatevia.ENCC.AramisBase.SERVICE.Html;
 using Quatevia.ENCC.Aramis.DOMAINE;
 using System.Windows.Forms;
-using Quatevia.ENCC.Aramis.Service.Pdf;
 using Quatevia.ENCC.AramisBase.Common;
 using Quatevia.ENCC.AramisBase.SERVICE;
 using System.Data.OleDb;
@@ -217,7 +215,7 @@ namespace Quatevia.ENCC.Aramis.Service
                 {
                     cpt--;
                     AjouterErreurDsControl(ref dataInfo, Prefixeerreur + "C04", Controle.DOUBLONS_SEJOUR_NATURE_LDP, "Séjour : " + fic.IdentSejour, true, cpt);
-                    err = true;
+                    err1 = true;
                 }
 
                 //Vérifier s'il n'y a aucune erreur

@@ -6,6 +6,7 @@ using System.Drawing;
 using Quatevia.ENCC.AramisBase.IHM;
 using Quatevia.ENCC.AramisBase.DOMAINE;
 using Quatevia.ENCC.AramisBase.SERVICE;
+using Quatevia.ENCC.AramisBase.COMMON;
 
 namespace Quatevia.ENCC.Aramis
 {
@@ -118,7 +119,7 @@ namespace Quatevia.ENCC.Aramis
             {
                 _ctrl5 = _srvFichier5.ControleFichierSuivi5(fImpSuivi5.CheminTextBox);
                 fImpSuivi5.DsControle = _ctrl5;
-                fImpSuivi5.NomFichierExportCSV = new FileInfo(fImpSuivi5.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv"));
+                fImpSuivi5.NomFichierExportCSV = new FileInfo(fImpSuivi5.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv"));
                 _srvFichier5.GenererCSVStandard (_ctrl5, fImpSuivi5.NomFichierExportCSV.FullName);
             }
             catch (Exception ex)
@@ -133,7 +134,7 @@ namespace Quatevia.ENCC.Aramis
             {
                 _ctrl6 = _srvFichier6.ControleFichierSuivi6(fImpSuivi6.CheminTextBox, new AutreParamSrv().ObtenirScenario() == "1");
                 fImpSuivi6.DsControle = _ctrl6;
-                fImpSuivi6.NomFichierExportCSV = new FileInfo(fImpSuivi6.NomFichierHtml.FullName.ToLower().Replace(".html", "_SYNTH.csv"));
+                fImpSuivi6.NomFichierExportCSV = new FileInfo(fImpSuivi6.NomFichierHtml.FullName.Replace(".html", "_SYNTH.csv"));
                 _srvFichier6.GenererCSVStandard (_ctrl6, fImpSuivi6.NomFichierExportCSV.FullName);
             }
             catch (Exception ex)
