@@ -441,8 +441,10 @@ namespace Quatevia.ENCC.Aramis.Service
 
                 dsControl.WriteXml(repertoire + NOMFIC_ERREUR_SYNTHESE + ".xml");
                 System.Xml.Xsl.XslCompiledTransform xslt = new System.Xml.Xsl.XslCompiledTransform();
-                xslt.Load(System.Windows.Forms.Application.StartupPath + "\\IHM" + "\\SyntheseErreur.xslt");
-                xslt.Transform(repertoire + NOMFIC_ERREUR_SYNTHESE + ".xml", nomFichierLst);
+                xslt.Load(System.IO.Path.Combine(Etat.CheminApplication, "IHM", "SyntheseErreur.xslt"));
+                using (StreamReader synthese = new StreamReader(repertoire + NOMFIC_ERREUR_SYNTHESE + ".xml"))
+                using (StreamWriter html = new StreamWriter(nomFichierLst))
+                    xslt.Transform(System.Xml.XmlReader.Create(synthese), null, html);
                 if (System.IO.File.Exists(repertoire + NOMFIC_ERREUR_SYNTHESE + ".xml"))
                     System.IO.File.Delete(repertoire + NOMFIC_ERREUR_SYNTHESE + ".xml");
 

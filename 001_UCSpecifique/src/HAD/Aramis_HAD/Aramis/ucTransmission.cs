@@ -11,6 +11,7 @@ using System.Diagnostics;
 using Quatevia.ENCC.AramisBase.DOMAINE;
 using System.IO;
 using Zip = Quatevia.Outils.ZipLib;
+using SERVICE = Quatevia.ENCC.AramisBase.SERVICE;
 using Quatevia.ControlIntegrite;
 using Quatevia.ENCC.AramisBase.Common;
 
