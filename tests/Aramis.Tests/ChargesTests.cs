@@ -26,9 +26,7 @@ namespace Aramis.Tests
         {
             DemarrerProgramme();
             Jeux.ImporterArcanhEtPmsi(Dossier, "EX_OQN");
-            Etat.EtabEnCours.IdentSej = TypeIdentSejour.Sejour;
-            new EtablissementSrv().Enregistrer(Etat.EtabEnCours);
-            new EtapeSrv().ValiderEtape(EnumEtape.IdentificationSejour);
+            Jeux.ChoisirNumeroPmsi();
             _boites = new BoitesMessage();
             _fenetre = Fenetre.Ouvrir();
             _ecran = Fenetre.Ecran<ucChargesDomicile>(_fenetre);

@@ -241,6 +241,14 @@ namespace Aramis.Tests
             etapes.ValiderEtape(EnumEtape.ImportPMSI);
         }
 
+        /// <summary>Les fichiers désignent les séjours par leur numéro PMSI, comme l'écran Identifiant séjour l'enregistre.</summary>
+        public static void ChoisirNumeroPmsi()
+        {
+            Etat.EtabEnCours.IdentSej = TypeIdentSejour.Sejour;
+            new EtablissementSrv().Enregistrer(Etat.EtabEnCours);
+            new EtapeSrv().ValiderEtape(EnumEtape.IdentificationSejour);
+        }
+
         /// <summary>Ligne à zones de longueur fixe : position (base 0), valeur, ...</summary>
         private static string Zones(int longueur, params object[] zones)
         {

@@ -22,9 +22,7 @@ namespace Aramis.Tests
         {
             DemarrerProgramme();
             Jeux.ImporterArcanhEtPmsi(Dossier, "EX_DG");
-            Etat.EtabEnCours.IdentSej = TypeIdentSejour.Sejour;
-            new EtablissementSrv().Enregistrer(Etat.EtabEnCours);
-            new EtapeSrv().ValiderEtape(EnumEtape.IdentificationSejour);
+            Jeux.ChoisirNumeroPmsi();
             _boites = new BoitesMessage();
             _fenetre = Fenetre.Ouvrir();
         }

@@ -23,11 +23,9 @@ namespace Aramis.Tests
         {
             DemarrerProgramme();
             Jeux.ImporterArcanhEtPmsi(Dossier, "EX_OQN");
-            Etat.EtabEnCours.IdentSej = TypeIdentSejour.Sejour;
             Etat.EtabEnCours.PeriodeModeTest = false;
             Etat.EtabEnCours.SignaturePmsi = SIGNATURE_PMSI;
-            new EtablissementSrv().Enregistrer(Etat.EtabEnCours);
-            new EtapeSrv().ValiderEtape(EnumEtape.IdentificationSejour);
+            Jeux.ChoisirNumeroPmsi();
             Plateforme(SIGNATURE_PMSI);
             new ParamSrv().EnregistrerDossierPlateforme(Fichier("plateforme"));
 
