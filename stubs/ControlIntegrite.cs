@@ -1,6 +1,6 @@
-// Stand-in for the integrity library Atih.ControlIntegrite.dll of the Windows installation, which is not available here.
-// It computes the installation signature for real: a SHA-1 over the listed files that exist. The paths come with
-// Windows separators and are read with this host's; files of the Windows installation that this build does not ship are skipped.
+// Remplaçant de la bibliothèque d'intégrité Atih.ControlIntegrite.dll de l'installation Windows, indisponible ici.
+// Elle calcule réellement la signature de l'installation : un SHA-1 sur les fichiers listés qui existent. Les chemins
+// arrivent avec des séparateurs Windows et sont lus avec ceux de cet hôte ; les fichiers de l'installation Windows que ce build ne livre pas sont ignorés.
 using System;
 using System.IO;
 using System.Security.Cryptography;

@@ -1,9 +1,9 @@
-// Stand-in for the e-PMSI platform of the ATIH (a server reached through Atih.ePmsiInfo.dll and Atih.ePOP3.dll), which can't be had.
-// It answers from a folder:
-//   <dossier>/<FINESS géographique>.<année>.<mois>.txt  holds "nom de l'archive;signature" of the last PMSI archive transmitted
-//                                                      for that FINESS and period (no file: no archive);
-//   <dossier>/recus/                                   receives the archives transmitted, each with a receipt <archive>.recu.
-// A folder that does not exist is a platform that can't be reached.
+// Remplaçant de la plateforme e-PMSI de l'ATIH (un serveur joint par Atih.ePmsiInfo.dll et Atih.ePOP3.dll), indisponible ici.
+// Elle répond à partir d'un dossier :
+//   <dossier>/<FINESS géographique>.<année>.<mois>.txt  contient "nom de l'archive;signature" de la dernière archive PMSI transmise
+//                                                      pour ce FINESS et cette période (pas de fichier : pas d'archive) ;
+//   <dossier>/recus/                                   reçoit les archives transmises, chacune avec un accusé de réception <archive>.recu.
+// Un dossier qui n'existe pas est une plateforme injoignable.
 using System;
 using System.IO;
 

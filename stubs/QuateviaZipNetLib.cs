@@ -1,5 +1,5 @@
-// Stand-in for the zip library Atih.Outils.ZipLib.dll (ZipForge) of the Windows installation, which is not available here.
-// It hands the work on to System.IO.Compression.ZipFile.
+// Remplaçant de la bibliothèque zip Atih.Outils.ZipLib.dll (ZipForge) de l'installation Windows, indisponible ici.
+// Elle confie le travail à System.IO.Compression.ZipFile.
 using System.IO;
 using System.IO.Compression;
 
