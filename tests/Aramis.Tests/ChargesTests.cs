@@ -168,23 +168,48 @@ namespace Aramis.Tests
             Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM FICHIER8"));
         }
 
+        /// <summary>
+        /// Annulation de l'import d'un fichier refusé sur les trois écrans : chaque écran revoit son étape
+        /// selon les fichiers qui restent à importer.
+        /// </summary>
         [Fact]
-        public void AnnulationDUnFichier_LEtapeSuitLesFichiersImportes()
+        public void AnnulationDUnFichier_LEtapeDeLEcranSuitLesFichiersImportes()
         {
             FichierImportSrv fichiers = new FichierImportSrv();
+            EtapeSrv etapes = new EtapeSrv();
             fichiers.EnregistrerFichierImporter(5, "fichier5.txt", true, 1, 0, 0);
             fichiers.EnregistrerFichierImporter(6, "fichier6.txt", true, 1, 0, 0);
             Importer("fImpCharge3Autres", "101;12;150,00;10012016;2;10;");
-            Assert.True(new EtapeSrv().RecupererEtape(EnumEtape._4HAD_UO).Valide);
+            Assert.True(etapes.RecupererEtape(EnumEtape._4HAD_UO).Valide);
 
+            // Charges au domicile : le fichier 1 refusé dévalide l'étape, son annulation la valide de nouveau
             Importer("fImpCharge1MatLoc", "101;4;05012016;20022016;1;100,00");
-            Assert.False(new EtapeSrv().RecupererEtape(EnumEtape._4HAD_UO).Valide);
+            Assert.False(etapes.RecupererEtape(EnumEtape._4HAD_UO).Valide);
             Assert.False(fichiers.VerifImportToutOk());
-
-            ucImportFichier import = Fenetre.Champ<ucImportFichier>(_ecran, "fImpCharge1MatLoc");
-            Fenetre.Cliquer(import.Controls.OfType<Button>().Single(b => b.Text == "Annuler l'import").Parent, "btnAnnuler_Click");
+            Annuler(_ecran, "fImpCharge1MatLoc");
             Assert.Equal(string.Empty, fichiers.RecupererFichierImportParId(1).CheminFichier);
-            Assert.True(new EtapeSrv().RecupererEtape(EnumEtape._4HAD_UO).Valide);
+            Assert.True(etapes.RecupererEtape(EnumEtape._4HAD_UO).Valide);
+
+            // Logistique : de même pour le fichier 7
+            ucLogistique logistique = Fenetre.Ecran<ucLogistique>(_fenetre);
+            Resultat.Importer(logistique, "fImpLogist7", Fichier("fichier7.txt"), "101;4;1", "101;4;1");
+            Assert.False(etapes.RecupererEtape(EnumEtape.FIC_LOGIST7).Valide);
+            Annuler(logistique, "fImpLogist7");
+            Assert.True(etapes.RecupererEtape(EnumEtape.FIC_LOGIST7).Valide);
+
+            // Suivi des intervenants : le fichier 5, obligatoire, reste à importer ; l'écran marque l'étape RapportSurvenueEvenement
+            ucSuivi suivi = Fenetre.Ecran<ucSuivi>(_fenetre);
+            Resultat.Importer(suivi, "fImpSuivi5", Fichier("fichier5.txt"), "101;12012016;93531021;30");
+            Annuler(suivi, "fImpSuivi5");
+            Assert.False(etapes.RecupererEtape(EnumEtape.SuiviIntervenant).Valide);
+            Etape rapport = etapes.RecupererEtape(EnumEtape.RapportSurvenueEvenement);
+            Assert.True(rapport.Visitee);
+            Assert.False(rapport.Valide);
+        }
+
+        private static void Annuler(Control ecran, string controle)
+        {
+            Fenetre.Cliquer(Fenetre.Champ<ucImportFichier>(ecran, controle), "btnAnnuler_Click");
         }
 
         [Fact]

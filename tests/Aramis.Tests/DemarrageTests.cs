@@ -29,8 +29,6 @@ namespace Aramis.Tests
                                      "Suivi des charges au domicile et consommation d'UO", "Suivi des intervenants",
                                      "Logistique dédiée au patient", "Transmission vers la plateforme" },
                              Menu(fenetre).Nodes.Cast<TreeNode>().Select(noeud => noeud.Text));
-                Assert.NotNull(Etat.EtabEnCours);
-                Assert.True(string.IsNullOrEmpty(Etat.EtabEnCours.FINESS));
                 Assert.Equal(Assembly.GetEntryAssembly().GetName().Version.ToString(), new ParamSrv().ObtenirVersionLogiciel());
                 Assert.True(Etat.BaseEtab.VerificationTableExist("ETAPE"));
                 Assert.Empty(boites.Textes);

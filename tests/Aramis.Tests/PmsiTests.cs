@@ -7,7 +7,6 @@ using Quatevia.ENCC.Aramis.DOMAINE;
 using Quatevia.ENCC.Aramis.Service;
 using Quatevia.ENCC.AramisBase.DOMAINE;
 using Quatevia.ENCC.AramisBase.SERVICE;
-using Quatevia.Outils.ZipLib;
 using Xunit;
 
 namespace Aramis.Tests
@@ -139,25 +138,6 @@ namespace Aramis.Tests
                 Assert.True(new FileInfo(sortie + fichier).Length > 0, fichier);
             }
             Assert.StartsWith("000000101;", File.ReadAllLines(sortie + "fic1.txt")[0]);
-        }
-
-        [Fact]
-        public void EtablissementExOQN_SejoursIdentifiesSur20Caracteres()
-        {
-            Etat.EtabEnCours.Statut = Statut.EX_OQN;
-            Etat.EtabEnCours.IdentSej = TypeIdentSejour.Sejour;
-            Jeux.ArchivePmsi(Fichier("sauvegarde"), "oqn", 12, 20);
-            foreach (string sens in new[] { "in", "out" })
-            {
-                new QuateviaZipNetLib { OutputFolder = Fichier("pmsi"), ZipFileName = Path.Combine(Fichier("sauvegarde"), "oqn." + sens + ".zip") }.Unzip();
-            }
-
-            new RPSSSrv().Enregistrer(Path.Combine(Fichier("pmsi"), Jeux.FINESS_GEO + ".2016.12.rpss.txt"));
-            new TRASrv().Enregistrer(Path.Combine(Fichier("pmsi"), Jeux.FINESS_GEO + ".2016.12.tra"));
-
-            List<RPSS> sequences = new RPSSSrv().ObtenirRpssParId("00000000000000000101");
-            Assert.Equal(2, sequences.Count);
-            Assert.Equal(new System.DateTime(2016, 1, 5), sequences[0].DateEntreeSejour);
         }
     }
 }

@@ -93,24 +93,5 @@ namespace Aramis.Tests
             ds = Importer<ucLogistique>("fImpLogist7", "101;0;1", "102;2;3", "103;150;1");
             Assert.Equal(new[] { "F7-C02", "F7-C03", "F7-C05" }, Resultat.Codes(ds).OrderBy(c => c));
         }
-
-        [Fact]
-        public void AnnulationDUnFichierSurLesDeuxEcrans()
-        {
-            Importer<ucSuivi>("fImpSuivi5", "101;10012016;93531011;45", "102;15032016;93531012;60");
-            ucSuivi suivi = Fenetre.Ecran<ucSuivi>(_fenetre);
-            Assert.Equal("Rapport d'erreurs : 0 erreur(s) bloquante(s), 0 erreur(s) non bloquante(s)", Fenetre.Champ<ucImportFichier>(suivi, "fImpSuivi5").TitrelkbRapport);
-            Annuler(Fenetre.Champ<ucImportFichier>(suivi, "fImpSuivi5"));
-            Assert.Equal(string.Empty, new FichierImportSrv().RecupererFichierImportParId(5).CheminFichier);
-
-            Importer<ucLogistique>("fImpLogist7", "101;4;1");
-            Annuler(Fenetre.Champ<ucImportFichier>(Fenetre.Ecran<ucLogistique>(_fenetre), "fImpLogist7"));
-            Assert.False(new FichierImportSrv().RecupererFichierImportParId(7).ImportOK);
-        }
-
-        private static void Annuler(ucImportFichier import)
-        {
-            Fenetre.Cliquer(import, "btnAnnuler_Click");
-        }
     }
 }
