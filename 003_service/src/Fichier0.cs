@@ -100,6 +100,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     }
                     supprimerFichierValide = supprimerFichierValide ? supprimerFichierValide : errGlobal;
                 }
+                // Une ligne en erreur suffit à mettre le fichier en erreur
+                errGlobal = supprimerFichierValide;
 
                 if (!Etat.BaseEtab.Insertion(Requete.INSERTION_CORRESP_SEJOUR, lstControle))
                 {

@@ -13,6 +13,7 @@ namespace Quatevia.ENCC.AramisBase.SERVICE
     /// Contrôle des fichiers d'entrée : contrôles des champs, relevé des erreurs et des rapports,
     /// enregistrement du résultat.
     /// Les contrôles de format acceptent une valeur vide : sa présence est contrôlée par controlChampNonNull.
+    /// Le code SA fait exception : obligatoire, il n'est contrôlé que par controlFormatSa, qui le refuse vide.
     /// </summary>
     public class ControlerSrv
     {

@@ -36,6 +36,7 @@ namespace Quatevia.ENCC.AramisBase.SERVICE
             { EnumEtape._4HAD_UO, new[] { EnumEtape.ARCANH, EnumEtape.ImportPMSI, EnumEtape.IdentificationSejour } },
             { EnumEtape.SuiviIntervenant, new[] { EnumEtape.ARCANH, EnumEtape.ImportPMSI, EnumEtape.IdentificationSejour } },
             { EnumEtape.FIC_LOGIST7, new[] { EnumEtape.ARCANH, EnumEtape.ImportPMSI, EnumEtape.IdentificationSejour } },
+            { EnumEtape.IMPORT_FICHIERS_ENTREES, new[] { EnumEtape.ARCANH, EnumEtape.ImportPMSI, EnumEtape.IdentificationSejour } },
             { EnumEtape.TransmissionBase, new[] { EnumEtape.ARCANH, EnumEtape.ImportPMSI, EnumEtape.IdentificationSejour } }
         };
 

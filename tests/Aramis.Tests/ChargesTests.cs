@@ -52,13 +52,14 @@ namespace Aramis.Tests
         [Fact]
         public void Fichier1_LocationsEnregistreesAvecRapportsEtExportArcanh()
         {
-            dsControle ds = Importer("fImpCharge1MatLoc", "101;1;05012016;20022016;1;450,00", "102;2;10032016;30062016;2;1200,50", "103;3;01112015;15012016;1;300,00");
+            dsControle ds = Importer("fImpCharge1MatLoc", "101;1;05012016;20022016;1;450,00", "102;2;10032016;30062016;2;1200,50", "103;3;01112015;15012016;1;300,00",
+                                     "103;2;01112015;;1;100,00");
 
-            Assert.Empty(Resultat.Codes(ds));
-            Assert.Equal(new[] { Id("101"), Id("102"), Id("103") }, Etat.BaseEtab.Selection("SELECT IdentSej FROM CHARGE1 ORDER BY id").Select(l => l[0]));
-            Assert.Equal(new[] { "450,00", "1200,50", "300,00" }, Resultat.Rapport(ds, "R001").Select(l => l.Split(';')[1]));
+            Assert.Equal(new[] { "F1-C04" }, Resultat.Codes(ds));
+            Assert.Equal(new[] { Id("101"), Id("102"), Id("103"), Id("103") }, Etat.BaseEtab.Selection("SELECT IdentSej FROM CHARGE1 ORDER BY id").Select(l => l[0]));
+            Assert.Equal(new[] { "450,00", "1300,50", "300,00" }, Resultat.Rapport(ds, "R001").Select(l => l.Split(';')[1]));
             Assert.Equal(new[] { "47", "113", "76" }, Resultat.Rapport(ds, "R002").Select(l => l.Split(';')[1]));
-            Assert.Equal(new[] { "ALMMTL;93531012;450,00", "ALMML;93531012;1200,50", "ALMMPNL;93531012;56,00" },
+            Assert.Equal(new[] { "ALMMTL;93531012;450,00", "ALMML;93531012;1300,50", "ALMMPNL;93531012;56,00" },
                          File.ReadAllLines(Etat.EtabEnCours.CheminEtablissement + "Export\\ExportFichier1.txt"));
             Assert.True(new FichierImportSrv().RecupererFichierImportParId(1).ImportOK);
             Assert.True(File.Exists(Etat.EtabEnCours.CheminFichiers + "ErreurFichier1_SYNTH.csv"));

@@ -124,6 +124,7 @@ namespace Aramis.Tests
             Assert.DoesNotContain("ARCAnH", manquantes);
             Assert.Contains("Import des données PMSI", manquantes);
             Assert.Contains("Identifiant séjour", manquantes);
+            Assert.Contains("Import des données PMSI", etapes.GererMessageEtape(EnumEtape.IMPORT_FICHIERS_ENTREES));
 
             EnumEtape[] suivantes = { EnumEtape.ImportPMSI, EnumEtape.IdentificationSejour, EnumEtape._4HAD_UO, EnumEtape.SuiviIntervenant,
                                       EnumEtape.FIC_LOGIST7, EnumEtape.IMPORT_FICHIERS_ENTREES, EnumEtape.TransmissionBase };

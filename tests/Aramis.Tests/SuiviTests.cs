@@ -69,7 +69,7 @@ namespace Aramis.Tests
             Assert.Empty(Resultat.Codes(ds));
             Assert.Equal(2, Compter("SUIVI6"));
             Assert.Equal("93531021;83,50", Assert.Single(Resultat.Rapport(ds, "R015")));
-            Assert.Equal("93531021;2", Assert.Single(Resultat.Rapport(ds, "R016")));
+            Assert.Equal("93531021;3", Assert.Single(Resultat.Rapport(ds, "R016")));
 
             ds = Importer<ucSuivi>("fImpSuivi6", "101;10012016;93531011;35,50;2", "102;20032016;93531021;0;1", "102;21032016;93531021;12,00;0", "101;01122015;93531021;10,00;1");
             Assert.Equal(new[] { "F6-C04", "F6-C07", "F6-C11", "F6-C17" }, Resultat.Codes(ds).Where(c => c != "F6-C02" && c != "F6-C10").OrderBy(c => c));

@@ -50,12 +50,15 @@ namespace Aramis.Tests
         [Fact]
         public void FichiersDeSortie_LignesDesSejoursEtDesFichiersImportes()
         {
+            File.WriteAllLines(Fichier("fichier2.txt"), new[] { "101;1;05012016;20022016;1;80,25" });
+            new Fichier2_Srv().ControleFichierCharge2(Fichier("fichier2.txt"));
             ArrayList fichiers = new FicSortieSrv().GenererFichiersSortie("SIGNATURE-LOGICIEL", SIGNATURE_PMSI);
 
             Assert.Equal(new[] { "00001;1;05012016;20022016;05012016;31012016", "00001;2;05012016;20022016;01022016;20022016",
                                  "00002;1;10032016;;10032016;", "00003;1;01112015;15012016;01112015;15012016" },
                          File.ReadAllLines(Sortie(fichiers, ".daterapss")));
             Assert.Equal(new[] { "00001;1;05012016;20022016;1;450", "00002;2;10032016;30062016;2;1200.5" }, File.ReadAllLines(Sortie(fichiers, ".sejmatloc")));
+            Assert.Equal(new[] { "00001;1;05012016;20022016;1;80.25" }, File.ReadAllLines(Sortie(fichiers, ".sejmat2")));
             Assert.Equal(new[] { "00001;1;10012016;93531011;45", "00002;1;15032016;93531012;60", "00001;2;12022016;93531012;500" },
                          File.ReadAllLines(Sortie(fichiers, ".sejmin")));
             Assert.Empty(File.ReadAllLines(Sortie(fichiers, ".sejcd")));

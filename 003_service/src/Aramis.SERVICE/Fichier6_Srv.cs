@@ -306,11 +306,11 @@ namespace Quatevia.ENCC.Aramis.Service
                             //comparaison de montant et nb passages avec les totaux
                             if (dicNbPassagesParSA.ContainsKey(ligneSplit[numCodeSA]))
                             {
-                                dicNbPassagesParSA[ligneSplit[numCodeSA]]++;
+                                dicNbPassagesParSA[ligneSplit[numCodeSA]] += nbre;
                             }
                             else
                             {
-                                dicNbPassagesParSA.Add(ligneSplit[numCodeSA], 1);
+                                dicNbPassagesParSA.Add(ligneSplit[numCodeSA], nbre);
                             }
 
                             if (dicMontantTotParSA.ContainsKey(ligneSplit[numCodeSA]))

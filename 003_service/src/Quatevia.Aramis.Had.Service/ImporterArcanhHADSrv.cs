@@ -24,7 +24,8 @@ namespace Quatevia.ENCC.Aramis.Service
             {
                 Dictionary<string, string> arcanhParam = new Dictionary<string, string>();
 
-                if (ImportArcanH(fichier, ref arcanhParam))
+                retour = ImportArcanH(fichier, ref arcanhParam);
+                if (retour)
                 {
                     etablissementSrv.Enregistrer(Etat.EtabEnCours);
                 }

@@ -178,7 +178,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             requetePart.Append(FormaterDate(line.DateDebut) + ";");
                             requetePart.Append(FormaterDate(line.DateFin) + ";");
                             requetePart.Append(line.NatureDate.ToString() + ";");
-                            requetePart.Append(line.Montant.ToString());
+                            requetePart.Append(line.Montant.ToString().Replace(",", "."));
 
                             sw.WriteLine(requetePart.ToString());
                         }

@@ -454,7 +454,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     iNbJourHorsAnnee += (charge.DateFin - _dateMaxAnnee).Days;
                 }
 
-                if (iNbJourHorsAnnee > 0 && nbJour > 0)
+                // Sans date de début ou de fin, la durée de la location n'est pas connue : le montant est pris en entier
+                if (iNbJourHorsAnnee > 0 && nbJour > 0 && charge.DateDebut != DateTime.MinValue && charge.DateFin != DateTime.MaxValue)
                 {
                     montantCharge = charge.Montant - (charge.Montant * iNbJourHorsAnnee / nbJour);
                 }
