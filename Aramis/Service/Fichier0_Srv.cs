@@ -25,8 +25,8 @@ namespace Quatevia.ENCC.Aramis.Service
             dsControle dscont = new dsControle();
             dscont.FichierEnControl = new FichierImport(ID_FIC, nomfichier);
 
-            string filerrorxsd = NOM_FIC_ERREUR + ID_FIC + ".csv";
-            VerifierFichierOuvert(_nomRepFichiers + filerrorxsd);
+            string nomfichierErr = NOM_FIC_ERREUR + ID_FIC + ".csv";
+            VerifierFichierOuvert(_nomRepFichiers + nomfichierErr);
             int cptrLignefic = 0;
             bool supprimerFichierValide = false;
             bool errGlobal = false;
@@ -165,7 +165,7 @@ namespace Quatevia.ENCC.Aramis.Service
                         }
                     }
                 }
-                EnregistrerDsControl(dscont, errGlobal, cptrLignefic, filerrorxsd);
+                EnregistrerDsControl(dscont, errGlobal, cptrLignefic, nomfichierErr);
 
             }
             return dscont;
