@@ -109,13 +109,13 @@ namespace Quatevia.ENCC.Aramis.Service
                 }
 
                 int numLigne = 0;
-                foreach (List<object> data in (List<List<object>>)Etat.BaseEtab.Selection(Requete.SELECT_CC4_NUMSEJ_PMSI))
+                foreach (List<object> data in Etat.BaseEtab.Selection(Requete.SELECT_CC4_NUMSEJ_PMSI))
                 {
                     numLigne--;
                     AjouterErreurDsControl(ref dscont, codeErreur + "C04", Controle.UNICITE_CORRESP, data[0].ToString(), true, numLigne);
                     errGlobal = true;
                 }
-                foreach (List<object> data in (List<List<object>>)Etat.BaseEtab.Selection(Requete.SELECT_CC4_NUMSEJ_INTERNE))
+                foreach (List<object> data in Etat.BaseEtab.Selection(Requete.SELECT_CC4_NUMSEJ_INTERNE))
                 {
                     numLigne--;
                     AjouterErreurDsControl(ref dscont, codeErreur + "C04", Controle.UNICITE_CORRESP, data[0].ToString(), true, numLigne);
@@ -124,7 +124,7 @@ namespace Quatevia.ENCC.Aramis.Service
                 {
                     String request = "Select distinct NumSejourHAD FROM RPSS where NumSejourHAD not in (SELECT NumSejourPmsi FROM CORRESP_SEJOUR)";
                     numLigne = 0;
-                    foreach (List<object> data in (List<List<object>>)Etat.BaseEtab.Selection(request))
+                    foreach (List<object> data in Etat.BaseEtab.Selection(request))
                     {
                         numLigne--;
                         AjouterErreurDsControl(ref dscont, codeErreur + "C02", string.Format(Controle.SEJ_PMSI_ABSENT_FIC, Etat.ChampPMSI.ToString()), data[0].ToString(), false, numLigne);
