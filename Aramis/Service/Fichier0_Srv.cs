@@ -67,7 +67,6 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (!errGlobal )
                     {
                         String[] arrayLigne = ligne.Split(';');
-                        errGlobal = false;
                         Utils.TransformationParametre(ref arrayLigne, ref ligne);
 
                         if (!controlChampNonNull(arrayLigne[0]))
