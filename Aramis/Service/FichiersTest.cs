@@ -220,8 +220,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (cur == "92390231") { cur = "92390241"; }
                     else if (cur == "92390241") { cur = "92390231"; }
                     int j = 0;
-                    if (cur == "92390231") { j =  j=rnd.Next(29, 39); }
-                    if (cur == "92390241") {  j =  j=rnd.Next(25, 31); }
+                    if (cur == "92390231") { j = rnd.Next(29, 39); }
+                    if (cur == "92390241") {  j = rnd.Next(25, 31); }
  
                     if (units[cur] != unitSum[cur])
                     {
@@ -533,8 +533,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     else if (cur == "92390241") { cur = "923902011"; } 
                     int j = 0;
                     if (cur == "923902011") { j = 30; }
-                    if (cur == "92390231") { j = j = rnd.Next(29, 39); }
-                    if (cur == "92390241") { j = j = rnd.Next(25, 31); }
+                    if (cur == "92390231") { j = rnd.Next(29, 39); }
+                    if (cur == "92390241") { j = rnd.Next(25, 31); }
 
                     if (units[cur] != unitSum[cur])
                     {
