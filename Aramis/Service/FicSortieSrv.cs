@@ -134,8 +134,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (fichierImports[1].ImportOK)
                     {
                         Fichier1_Srv fichierSrv = new Fichier1_Srv();
-                        List<Fichier1> destination = fichierSrv.RecupererFichierCharge1();
-                        foreach (Fichier1 line in destination)
+                        List<Fichier1> listeFichier1 = fichierSrv.RecupererFichierCharge1();
+                        foreach (Fichier1 line in listeFichier1)
                         {
                             requetePart = new System.Text.StringBuilder();
                             requetePart.Append(line.NumSequentiel + ";");
@@ -147,8 +147,8 @@ namespace Quatevia.ENCC.Aramis.Service
 
                             sw.WriteLine(requetePart.ToString());
                         }
-                        destination.Clear();
-                        destination = null;
+                        listeFichier1.Clear();
+                        listeFichier1 = null;
 
                         sw.Close();
                     }
@@ -169,8 +169,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (fichierImports[2].ImportOK)
                     {
                         Fichier2_Srv fichierSrv = new Fichier2_Srv();
-                        List<Fichier2> destination = fichierSrv.RecupererFichierCharge2();
-                        foreach (Fichier2 line in destination)
+                        List<Fichier2> listeFichier2 = fichierSrv.RecupererFichierCharge2();
+                        foreach (Fichier2 line in listeFichier2)
                         {
                             requetePart = new System.Text.StringBuilder();
                             requetePart.Append(line.NumSequentiel + ";");
@@ -182,8 +182,8 @@ namespace Quatevia.ENCC.Aramis.Service
 
                             sw.WriteLine(requetePart.ToString());
                         }
-                        destination.Clear();
-                        destination = null;
+                        listeFichier2.Clear();
+                        listeFichier2 = null;
                     }
                 }
                 finally
@@ -201,8 +201,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (fichierImports[3].ImportOK)
                     {
                         Fichier3_Srv fichierSrv = new Fichier3_Srv();
-                        List<Fichier3> destination = fichierSrv.RecupererFichierCharge3();
-                        foreach (Fichier3 line in destination)
+                        List<Fichier3> listeFichier3 = fichierSrv.RecupererFichierCharge3();
+                        foreach (Fichier3 line in listeFichier3)
                         {
                             requetePart = new System.Text.StringBuilder();
                             requetePart.Append(line.NumSequentiel + ";");
@@ -216,8 +216,8 @@ namespace Quatevia.ENCC.Aramis.Service
 
                             sw.WriteLine(requetePart.ToString());
                         }
-                        destination.Clear();
-                        destination = null;
+                        listeFichier3.Clear();
+                        listeFichier3 = null;
                     }
                 }
                 finally
@@ -235,8 +235,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (Etat.EtabEnCours.Statut == Statut.PRIVE && fichierImports[4].ImportOK)
                     {
                         Fichier4_Srv fichierSrv = new Fichier4_Srv();
-                        List<Fichier4> destination = fichierSrv.RecupererFichierCharge4();
-                        foreach (Fichier4 line in destination)
+                        List<Fichier4> listeFichier4 = fichierSrv.RecupererFichierCharge4();
+                        foreach (Fichier4 line in listeFichier4)
                         {
                             requetePart = new System.Text.StringBuilder();
                             requetePart.Append(line.NumSequentiel + ";");
@@ -248,8 +248,8 @@ namespace Quatevia.ENCC.Aramis.Service
                             requetePart.Append(line.NbJour.ToString());
                             sw.WriteLine(requetePart.ToString());
                         }
-                        destination.Clear();
-                        destination = null;
+                        listeFichier4.Clear();
+                        listeFichier4 = null;
                     }
                     listeResult.Add(nomFichierLst);
                 }
@@ -267,8 +267,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (fichierImports[5].ImportOK)
                     {
                         Fichier5_Srv fichierSrv = new Fichier5_Srv();
-                        List<Fichier5> destination = fichierSrv.RecupererFichierSuivi5();
-                        foreach (Fichier5 line in destination)
+                        List<Fichier5> listeFichier5 = fichierSrv.RecupererFichierSuivi5();
+                        foreach (Fichier5 line in listeFichier5)
                         {
                             requetePart = new System.Text.StringBuilder();
                             requetePart.Append(line.NumSequentiel + ";");
@@ -279,8 +279,8 @@ namespace Quatevia.ENCC.Aramis.Service
 
                             sw.WriteLine(requetePart.ToString());
                         }
-                        destination.Clear();
-                        destination = null;
+                        listeFichier5.Clear();
+                        listeFichier5 = null;
                     }
                 }
                 finally
@@ -298,8 +298,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (fichierImports[6].ImportOK)
                     {
                         Fichier6_Srv fichierSrv = new Fichier6_Srv();
-                        List<Fichier6> destination = fichierSrv.RecupererFichierSuivi6();
-                        foreach (Fichier6 line in destination)
+                        List<Fichier6> listeFichier6 = fichierSrv.RecupererFichierSuivi6();
+                        foreach (Fichier6 line in listeFichier6)
                         {
                             requetePart = new System.Text.StringBuilder();
                             requetePart.Append(line.NumSequentiel + ";");
@@ -309,8 +309,8 @@ namespace Quatevia.ENCC.Aramis.Service
                             requetePart.Append(line.MontantHorsIndemn.ToString().Replace(",", ".") + ";" + line.NbrePassages.ToString());
                             sw.WriteLine(requetePart.ToString());
                         }
-                        destination.Clear();
-                        destination = null;
+                        listeFichier6.Clear();
+                        listeFichier6 = null;
                     }
                 }
                 finally
@@ -329,8 +329,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (Etat.EtabEnCours.Statut == Statut.PRIVE && fichierImports[9].ImportOK)
                     {
                         Fichier4bis_Srv fichierSrv = new Fichier4bis_Srv();
-                        List<Fichier4b> destination = fichierSrv.RecupererFichier4b();
-                        foreach (Fichier4b line in destination)
+                        List<Fichier4b> listeFichier4b = fichierSrv.RecupererFichier4b();
+                        foreach (Fichier4b line in listeFichier4b)
                         {
                             requetePart = new System.Text.StringBuilder();
                             requetePart.Append(line.NumSequentiel + ";");
@@ -341,8 +341,8 @@ namespace Quatevia.ENCC.Aramis.Service
 
                             sw.WriteLine(requetePart.ToString());
                         }
-                        destination.Clear();
-                        destination = null;
+                        listeFichier4b.Clear();
+                        listeFichier4b = null;
                     }
                 }
                 finally
@@ -360,8 +360,8 @@ namespace Quatevia.ENCC.Aramis.Service
                     if (fichierImports[8].ImportOK)
                     {
                         Fichier8_Srv fichierSrv = new Fichier8_Srv();
-                        List<Fichier8> destination = fichierSrv.RecupererFichier8();
-                        foreach (Fichier8 line in destination)
+                        List<Fichier8> listeFichier8 = fichierSrv.RecupererFichier8();
+                        foreach (Fichier8 line in listeFichier8)
                         {
                             requetePart = new System.Text.StringBuilder();
                             requetePart.Append(line.NumSequentiel + ";");
@@ -372,8 +372,8 @@ namespace Quatevia.ENCC.Aramis.Service
 
                             sw.WriteLine(requetePart.ToString());
                         }
-                        destination.Clear();
-                        destination = null;
+                        listeFichier8.Clear();
+                        listeFichier8 = null;
                     }
                 }
                 finally
