@@ -19,7 +19,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
         public dsControle ControleFichierCharge1(string nomfichier)
         {
-            string nomFicErreur = NOM_FIC_ERREUR + 1 + ".csv";
+            string nomFicErreur = NOM_FIC_ERREUR + ID_FIC + ".csv";
             VerifierFichierOuvert(_nomRepFichiers + nomFicErreur);
 
             dsControle ctle = new dsControle();
@@ -31,7 +31,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
             bool annulation = false;
             bool erreur = false;
-            string num_ctl = "F" + 1 + "-"; // initialisation du numero de control
+            string num_ctl = "F" + ID_FIC + "-"; // initialisation du numero de control
 
             int indexLigne = 0; // index de ligne
             int iIdentSejour = 0;
@@ -123,7 +123,6 @@ namespace Quatevia.ENCC.Aramis.Service
                             Utils.TransformationParametre(ref champ,ref ligne);
 
                             
-                            champ[iIdentSejour] = champ[iIdentSejour];
 
                             //Identifiant du séjour
                             if (!controlChampNonNull(champ[iIdentSejour]))
@@ -336,7 +335,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                                 if (champ[iDateDebutPrest] != String.Empty && champ[iDateFinPrest] != String.Empty)
                                 {
-                                    dicNbrJourTypeCharge[champ[iTypeDepense]] = dicNbrJourTypeCharge[champ[iTypeDepense]] + ((TimeSpan)(cha.DateFin - cha.DateDebut)).Days + 1;
+                                    dicNbrJourTypeCharge[champ[iTypeDepense]] = dicNbrJourTypeCharge[champ[iTypeDepense]] + (cha.DateFin - cha.DateDebut).Days + 1;
                                 }
 
                                 lstCharge.Add(cha);
@@ -483,7 +482,7 @@ namespace Quatevia.ENCC.Aramis.Service
         }
 
         /// <summary>
-        /// Enregistrerment de tout les montant dans le tableau Cout
+        /// Enregistrerment de tout les montant dans la table CHARGE1
         /// </summary>
         public void EnregistrerListe(List<Fichier1> lst)
         {
