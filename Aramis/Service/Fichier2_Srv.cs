@@ -96,7 +96,7 @@ namespace Quatevia.ENCC.Aramis.Service
             
             string strLibErrConstant = "F" + ID_FIC + "-";
            
-            int nop = 0;
+            int numLigne = 0;
             
             List<Fichier2> list = new List<Fichier2>();
 
@@ -123,7 +123,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                     erreurbloquante = false;
 
-                    nop++;
+                    numLigne++;
                     
                     line = line.Trim();
 
@@ -134,12 +134,12 @@ namespace Quatevia.ENCC.Aramis.Service
                     {
                         if (!controledelimiteur(line))
                         {
-                            AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG001", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG001, line, true, nop);
+                            AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG001", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG001, line, true, numLigne);
                             erreurbloquante = true;
                         }
                         else if (!controleNombreChamp(line, 6))
                         {
-                            AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG002", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG002, line, true, nop);
+                            AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG002", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG002, line, true, numLigne);
                             erreurbloquante = true;
                         }
 
@@ -154,7 +154,7 @@ namespace Quatevia.ENCC.Aramis.Service
                          
                             if (!controlChampNonNull(tabLine[debut]))
                             {
-                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG006", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG006, line, true, nop);
+                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG006", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG006, line, true, numLigne);
                                 erreurbloquante = true;
                             }
                             else if ((listrpss.Count <= 0) || (listrpss.Count > 0 && listrpss[0].NumsejourHAD != tabLine[debut]))
@@ -169,7 +169,7 @@ namespace Quatevia.ENCC.Aramis.Service
                                     
                                     if (listrpss.Count == 0)
                                     {
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG007", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG007, line, true, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG007", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG007, line, true, numLigne);
                                         erreurbloquante = true;
                                     }
                                     else
@@ -196,13 +196,13 @@ namespace Quatevia.ENCC.Aramis.Service
                                 {
                                    
                                     if (tabLine[typeDep] == "1" || tabLine[typeDep] == "3")
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C03", Controle.AU_MOINS_UNE_DATE_MANQ2, line, false, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C03", Controle.AU_MOINS_UNE_DATE_MANQ2, line, false, numLigne);
                                     else
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C04", Controle.AU_MOINS_UNE_DATE_MANQ, line, false, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C04", Controle.AU_MOINS_UNE_DATE_MANQ, line, false, numLigne);
                                 }
                                 else if (!controlDate(tabLine[date]))
                                 {
-                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG003", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG003, line, true, nop);
+                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG003", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG003, line, true, numLigne);
                                     erreurbloquante = true;
                                 }
                                 else if (tabLine[date] != String.Empty)
@@ -216,13 +216,13 @@ namespace Quatevia.ENCC.Aramis.Service
                                 if (!controlChampNonNull(tabLine[datefin]))
                                 {
                                     if (tabLine[typeDep] == "1" || tabLine[typeDep] == "3")
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C03", Controle.AU_MOINS_UNE_DATE_MANQ2, line, false, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C03", Controle.AU_MOINS_UNE_DATE_MANQ2, line, false, numLigne);
                                     else
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C04", Controle.AU_MOINS_UNE_DATE_MANQ, line, false, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C04", Controle.AU_MOINS_UNE_DATE_MANQ, line, false, numLigne);
                                 }
                                 else if (!controlDate(tabLine[datefin]))
                                 {
-                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG003", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG003, line, true, nop);
+                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG003", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG003, line, true, numLigne);
                                     erreurbloquante = true;
                                 }
 
@@ -234,7 +234,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                                 if (ch2.DateDebut.Year < _dateMinAnnee.Year && ch2.DateFin.Year < _dateMinAnnee.Year)
                                 {
-                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C13", string.Format(Controle.DATES_ANTERIEURES_ANNEE, Etat.ANNEE_EN_COURS.ToString()), line, true, nop);
+                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C13", string.Format(Controle.DATES_ANTERIEURES_ANNEE, Etat.ANNEE_EN_COURS.ToString()), line, true, numLigne);
                                     erreurbloquante = true;
                                 }
 
@@ -245,12 +245,12 @@ namespace Quatevia.ENCC.Aramis.Service
                         
                             if (!controlChampNonNull(tabLine[typeDep]))
                             {
-                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C01", Controle.TYPE_DEP_MANQ, line, true, nop);
+                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C01", Controle.TYPE_DEP_MANQ, line, true, numLigne);
                                 erreurbloquante = true;
                             }
                             else if (!typeDepenseAccept.Contains(tabLine[typeDep]))
                             {
-                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C02", Controle.TYPE_DEP_NON_ACCEPTE, line, true, nop);
+                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C02", Controle.TYPE_DEP_NON_ACCEPTE, line, true, numLigne);
                                 erreurbloquante = true;
                             }
                             else
@@ -261,11 +261,11 @@ namespace Quatevia.ENCC.Aramis.Service
                            
                             if (tabLine[nature] == String.Empty)
                             {
-                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C09", Controle.NATURE_MANQ, line, false, nop);
+                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C09", Controle.NATURE_MANQ, line, false, numLigne);
                             }
                             else if (!natureDate.Contains(tabLine[nature]))
                             {
-                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C10", Controle.NATURE_INVALIDE, line, true, nop);
+                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C10", Controle.NATURE_INVALIDE, line, true, numLigne);
                                 erreurbloquante = true;
                             }
                             else
@@ -277,7 +277,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             
                             if (!controlChampNonNull(tabLine[montant]))
                             {
-                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C17", string.Format(Controle.MNT_MANQ, " en euros"), line, false, nop);
+                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C17", string.Format(Controle.MNT_MANQ, " en euros"), line, false, numLigne);
                             }
                             else if (!controlDecimal(tabLine[montant]))
                             {
@@ -287,7 +287,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             {
                                 if (Convert.ToDecimal(tabLine[montant]) == 0 || Convert.ToDecimal(tabLine[montant]) < 0)
                                 {
-                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C18", string.Format(Controle.MNT_ZERO_NEG, " en euros"), line, false, nop);
+                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C18", string.Format(Controle.MNT_ZERO_NEG, " en euros"), line, false, numLigne);
                                 }
 
                                 ch2.Montant = Convert.ToDecimal(tabLine[montant]);
@@ -302,7 +302,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                                 if (ch2.DateFin < ch2.DateDebut)
                                 {
-                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C05", Controle.DATE_FIN_INF_DEBUT, line, true, nop);
+                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C05", Controle.DATE_FIN_INF_DEBUT, line, true, numLigne);
                                     erreurbloquante = true;
                                 }
                                
@@ -310,49 +310,49 @@ namespace Quatevia.ENCC.Aramis.Service
                                 {
                                     if (sejour.DateSortieSejour != DateTime.MaxValue && ch2.DateDebut > sejour.DateSortieSejour)
                                     {
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C07", Controle.DATE_DEB_SUP_SORTIE + " (" + sejour.DateSortieSejour.ToShortDateString() + ")", line, true, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C07", Controle.DATE_DEB_SUP_SORTIE + " (" + sejour.DateSortieSejour.ToShortDateString() + ")", line, true, numLigne);
                                         erreurbloquante = true;
                                     }
 
                                     if (ch2.DateDebut != DateTime.MinValue && ch2.DateDebut < sejour.DateEntreeSejour)
                                     {
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C14", Controle.DATE_DEB_INF_ENTREE + " (" + sejour.DateEntreeSejour.ToShortDateString() + ")", line, false, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C14", Controle.DATE_DEB_INF_ENTREE + " (" + sejour.DateEntreeSejour.ToShortDateString() + ")", line, false, numLigne);
                                     }
                                 }
                                 if (tabLine[datefin] != String.Empty && ch2.DateFin != DateTime.MaxValue)
                                 {
                                     if (ch2.DateFin < sejour.DateEntreeSejour)
                                     {
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C06", Controle.DATE_FIN_INF_ENTREE + " (" + sejour.DateEntreeSejour.ToShortDateString() + ")", line, true, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C06", Controle.DATE_FIN_INF_ENTREE + " (" + sejour.DateEntreeSejour.ToShortDateString() + ")", line, true, numLigne);
                                         erreurbloquante = true;
                                     }
                                     if (sejour.DateSortieSejour != DateTime.MaxValue && ch2.DateFin > sejour.DateSortieSejour)
                                     {
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C08", Controle.DATE_FIN_SUP_SORTIE + " (" + sejour.DateSortieSejour.ToShortDateString() + ")", line, false, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C08", Controle.DATE_FIN_SUP_SORTIE + " (" + sejour.DateSortieSejour.ToShortDateString() + ")", line, false, numLigne);
 
                                     }
                                 }
 
                                 if (ch2.DateDebut.Year > _dateMaxAnnee.Year && sejour.DateSortieSejour == DateTime.MaxValue)
                                 {
-                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C15", string.Format(Controle.DATEDEB_SUPERIEURE_ANNEE, Etat.ANNEE_EN_COURS.ToString()), line, true, nop);
+                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C15", string.Format(Controle.DATEDEB_SUPERIEURE_ANNEE, Etat.ANNEE_EN_COURS.ToString()), line, true, numLigne);
                                     erreurbloquante = true;
                                 }
                                 if (ch2.DateFin != DateTime.MaxValue && ch2.DateFin.Year > _dateMaxAnnee.Year && sejour.DateSortieSejour != DateTime.MaxValue)
                                 {
-                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C16", string.Format(Controle.DATEFIN_SUPERIEURE_ANNEE_SEJ_TERMINE, Etat.ANNEE_EN_COURS.ToString()), line, true, nop);
+                                    AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C16", string.Format(Controle.DATEFIN_SUPERIEURE_ANNEE_SEJ_TERMINE, Etat.ANNEE_EN_COURS.ToString()), line, true, numLigne);
                                     erreurbloquante = true;
                                 }
                                 if (sejour.DateSortieSejour == DateTime.MaxValue)
                                 {
                                     if (ch2.DateFin == DateTime.MaxValue)
                                     {
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C11", string.Format(Controle.SEJ_NON_TER_DATE_FIN_ABS, "d’utilisation ou d’enlèvement"), line, true, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C11", string.Format(Controle.SEJ_NON_TER_DATE_FIN_ABS, "d’utilisation ou d’enlèvement"), line, true, numLigne);
                                         erreurbloquante = true;
                                     }
                                     else if (ch2.DateFin > _dateMaxAnnee)
                                     {
-                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C12", string.Format(Controle.SEJ_NON_TER_DATE_FIN_SUP_MAXI, "d’utilisation ou d’enlèvement") + _annee, line, true, nop);
+                                        AjouterErreurDsControl(ref dataserr, strLibErrConstant + "C12", string.Format(Controle.SEJ_NON_TER_DATE_FIN_SUP_MAXI, "d’utilisation ou d’enlèvement") + _annee, line, true, numLigne);
                                         erreurbloquante = true;
                                     }
                                 }
@@ -450,7 +450,7 @@ namespace Quatevia.ENCC.Aramis.Service
             }
             finally
             {
-                EnregistrerDsControl(dataserr, erreurNonBloquante, nop, nomfichierErr);
+                EnregistrerDsControl(dataserr, erreurNonBloquante, numLigne, nomfichierErr);
 
                 if (sr != null) sr.Close();
 
