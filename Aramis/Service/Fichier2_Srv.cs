@@ -91,7 +91,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
 
             
-            bool erreurNonBloquante = false;
+            bool annulation = false;
             bool erreurbloquante = false;
             
             string strLibErrConstant = "F" + ID_FIC + "-";
@@ -377,7 +377,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                         }
                             
-                        erreurNonBloquante = (erreurNonBloquante ? true : erreurbloquante);
+                        annulation = (annulation ? true : erreurbloquante);
                     }
                     #endregion
                         
@@ -385,7 +385,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                 #region Chargement dans la base si pas d'erreur bloquante
 
-                if (!erreurNonBloquante)
+                if (!annulation)
                 {
                     EnregistrerListe(list); 
 
@@ -440,17 +440,17 @@ namespace Quatevia.ENCC.Aramis.Service
             }
             catch (ControlerSrv.AnnulationImportException)
             {
-                erreurNonBloquante = true;
+                annulation = true;
                 
             }
             catch (Exception e2)
             {
-                erreurNonBloquante = true;
+                annulation = true;
                 throw new AramisException(e2, "ControleFichierCharge2");
             }
             finally
             {
-                EnregistrerDsControl(dataserr, erreurNonBloquante, numLigne, nomfichierErr);
+                EnregistrerDsControl(dataserr, annulation, numLigne, nomfichierErr);
 
                 if (sr != null) sr.Close();
 
