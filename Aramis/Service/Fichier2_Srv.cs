@@ -55,7 +55,7 @@ namespace Quatevia.ENCC.Aramis.Service
             StreamReader sr = null;
             RPSSSrv rpssSrv = new RPSSSrv();
             
-            const int debut = 0;
+            const int identSejour = 0;
             const int typeDep = 1;
             const int date = 2;
             const int datefin = 3;
@@ -152,20 +152,20 @@ namespace Quatevia.ENCC.Aramis.Service
 
 
                          
-                            if (!controlChampNonNull(tabLine[debut]))
+                            if (!controlChampNonNull(tabLine[identSejour]))
                             {
                                 AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG006", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG006, line, true, numLigne);
                                 erreurbloquante = true;
                             }
-                            else if ((listrpss.Count <= 0) || (listrpss.Count > 0 && listrpss[0].NumsejourHAD != tabLine[debut]))
+                            else if ((listrpss.Count <= 0) || (listrpss.Count > 0 && listrpss[0].NumsejourHAD != tabLine[identSejour]))
                             {
-                                listrpss = rpssSrv.ObtenirRpssParId(tabLine[debut]);
+                                listrpss = rpssSrv.ObtenirRpssParId(tabLine[identSejour]);
                                 if (listrpss.Count == 0)
                                 {
                                     if (Etat.EtabEnCours.Statut == Statut.Hospitalisation_a_domicile)
-                                        listrpss = rpssSrv.ObtenirRpssParId(tabLine[debut].ToUpper().PadLeft(9, '0'));
+                                        listrpss = rpssSrv.ObtenirRpssParId(tabLine[identSejour].ToUpper().PadLeft(9, '0'));
                                     else
-                                        listrpss = rpssSrv.ObtenirRpssParId(tabLine[debut].ToUpper().PadLeft(20, '0'));
+                                        listrpss = rpssSrv.ObtenirRpssParId(tabLine[identSejour].ToUpper().PadLeft(20, '0'));
                                     
                                     if (listrpss.Count == 0)
                                     {
@@ -175,16 +175,16 @@ namespace Quatevia.ENCC.Aramis.Service
                                     else
                                     {
                                         if (Etat.EtabEnCours.Statut == Statut.Hospitalisation_a_domicile)
-                                            ch2.IdentSejour = tabLine[debut].ToUpper().PadLeft(9, '0');
+                                            ch2.IdentSejour = tabLine[identSejour].ToUpper().PadLeft(9, '0');
                                         else
-                                            ch2.IdentSejour = tabLine[debut].ToUpper().PadLeft(20, '0');
+                                            ch2.IdentSejour = tabLine[identSejour].ToUpper().PadLeft(20, '0');
                                         
                                         ch2.NumSequentiel = listrpss[0].NumSequentielSejour;
                                     }
                                 }
                                 else
                                 {
-                                    ch2.IdentSejour = tabLine[debut];
+                                    ch2.IdentSejour = tabLine[identSejour];
                                     ch2.NumSequentiel = listrpss[0].NumSequentielSejour;
                                 }
                             }
