@@ -443,10 +443,10 @@ namespace Quatevia.ENCC.Aramis.Service
                 annulation = true;
                 
             }
-            catch (Exception e2)
+            catch (Exception e)
             {
                 annulation = true;
-                throw new AramisException(e2, "ControleFichierCharge2");
+                throw new AramisException(e, "ControleFichierCharge2");
             }
             finally
             {
