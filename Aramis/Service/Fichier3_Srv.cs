@@ -150,7 +150,6 @@ namespace Quatevia.ENCC.Aramis.Service
                         if (!erreur)
                         {
                             //IDENTIFIANT DU SEJOUR / TRAJET / SEANCE
-                            arTemp[C_F3_IDENTSEJ] = arTemp[C_F3_IDENTSEJ];
                             if (!controlChampNonNull(arTemp[C_F3_IDENTSEJ]))
                             {
                                 AjouterErreurDsControl(ref dsControle1, debase + "CG006", Controle.LIB_CG006,
