@@ -85,7 +85,7 @@ namespace Quatevia.ENCC.Aramis.Service
             }
 
             //Indicateur d'erreurs au niveau fichier
-            bool ErreurNB = false;
+            bool annulation = false;
             bool erreur = false; // Indicateur d'erreurs au niveau ligne, true si erreur
 
             string debase = "F" + ID_FIC + "-"; // cle du fichier de controle
@@ -501,10 +501,10 @@ namespace Quatevia.ENCC.Aramis.Service
                             GenererExportFichier3(unCharge);
                         }
                     }
-                    ErreurNB = (ErreurNB) ? true : erreur;
+                    annulation = (annulation) ? true : erreur;
                 }
 
-                if (!ErreurNB)
+                if (!annulation)
                 {
                     // Si aucune erreur, enregistrer les charge en base
                     EnregistrerListe(lstFichier3);
@@ -561,16 +561,16 @@ namespace Quatevia.ENCC.Aramis.Service
             }
             catch (ControlerSrv.AnnulationImportException)
             {
-                ErreurNB = true;
+                annulation = true;
             }
             catch (Exception ex)
             {
-                ErreurNB = true;
+                annulation = true;
                 throw new AramisException(ex, "ControleFichierCharge3");
             }
             finally
             {
-                EnregistrerDsControl(dsControle1, ErreurNB, numLigne, nomFichierControle);
+                EnregistrerDsControl(dsControle1, annulation, numLigne, nomFichierControle);
                 // Fermeture du StreamReader 
                 if (monStreamReader != null)
                     monStreamReader.Close();
