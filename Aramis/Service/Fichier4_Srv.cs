@@ -24,9 +24,9 @@ namespace Quatevia.ENCC.Aramis.Service
         /// <returns></returns>
         public dsControle ControleFichierCharge4(String nomfichier)
         {
-            String fichier = NOM_FIC_ERREUR + ID_FIC + ".csv";
+            String nomfichierErr = NOM_FIC_ERREUR + ID_FIC + ".csv";
 
-            VerifierFichierOuvert(_nomRepFichiers + fichier);
+            VerifierFichierOuvert(_nomRepFichiers + nomfichierErr);
 
             dsControle dsCtrl = new dsControle();
 
@@ -113,7 +113,6 @@ namespace Quatevia.ENCC.Aramis.Service
                         if (!BoolErr)
                         {
                             //Contrôle identifiant (CG06)
-                            champFichier[POS_IDENT] = champFichier[POS_IDENT];
                             if (!controlChampNonNull(champFichier[POS_IDENT]))
                             {
                                 AjouterErreurDsControl(ref dsCtrl, ChampChrono + "CG006", Controle.LIB_CG006, ligneFic, true, numLgn);
@@ -425,7 +424,7 @@ namespace Quatevia.ENCC.Aramis.Service
             }
             finally
             {
-                EnregistrerDsControl(dsCtrl, BoolErrFatale, numLgn, fichier);
+                EnregistrerDsControl(dsCtrl, BoolErrFatale, numLgn, nomfichierErr);
                 //fermeture fichier
                 if (fichierACtrl != null)
                     fichierACtrl.Close();
