@@ -21,21 +21,21 @@ namespace Quatevia.ENCC.Aramis.Service
         /// <returns></returns>
         public dsControle ControleFichier4b(string nomfichier)
         {
-            String filerrorxsd = "ErreurFichier4b.csv";
-            VerifierFichierOuvert(_nomRepFichiers + filerrorxsd);
+            String nomfichierErr = "ErreurFichier4b.csv";
+            VerifierFichierOuvert(_nomRepFichiers + nomfichierErr);
 
             dsControle dscont = new dsControle();
             dscont.FichierEnControl = new FichierImport(ID_FIC, nomfichier);
             StreamReader readerFichier4b = null;
             RPSSSrv rpsssrv = new RPSSSrv();
-            //Index des champs dans le tableau errlog
+            //Index des champs dans le tableau tabFichier4b
             int cST_IDENTIFIANT_SEJOUR = 0;
             int cST_DATE = 1;
             int cST_CODE_SAMT = 2;
             int cST_MONTANT = 3;
 
-            Dictionary<String, decimal> dicSaNumnantTot = new Dictionary<string,decimal>();
-            Dictionary<String, decimal> dicSaNumnanPas = new Dictionary<string, decimal>();
+            Dictionary<String, decimal> dicSaMontantTot = new Dictionary<string,decimal>();
+            Dictionary<String, decimal> dicSaNbPassages = new Dictionary<string, decimal>();
             Dictionary<String, decimal> dicSaNumLibSej = new Dictionary<string, decimal>();
             bool supprimerFichierValide = false;
             bool errGlobal = false;
@@ -84,7 +84,6 @@ namespace Quatevia.ENCC.Aramis.Service
 
                     if (!errGlobal)
                     {
-                        tabFichier4b[cST_IDENTIFIANT_SEJOUR] = tabFichier4b[cST_IDENTIFIANT_SEJOUR];
                         if (!controlChampNonNull(tabFichier4b[cST_IDENTIFIANT_SEJOUR]))
                         {
                             AjouterErreurDsControl(ref dscont, codeErreur + "CG006", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG006, ligne, true, cptrLignefic);
@@ -237,22 +236,22 @@ namespace Quatevia.ENCC.Aramis.Service
                             }
                         }
 
-                        if (dicSaNumnanPas.ContainsKey(tabFichier4b[cST_CODE_SAMT]))
+                        if (dicSaNbPassages.ContainsKey(tabFichier4b[cST_CODE_SAMT]))
                         {
-                            dicSaNumnanPas[tabFichier4b[cST_CODE_SAMT]]++;
+                            dicSaNbPassages[tabFichier4b[cST_CODE_SAMT]]++;
                         }
                         else
                         {
-                            dicSaNumnanPas.Add(tabFichier4b[cST_CODE_SAMT], 1);
+                            dicSaNbPassages.Add(tabFichier4b[cST_CODE_SAMT], 1);
                         }
 
-                        if (dicSaNumnantTot.ContainsKey(tabFichier4b[cST_CODE_SAMT]))
+                        if (dicSaMontantTot.ContainsKey(tabFichier4b[cST_CODE_SAMT]))
                         {
-                            dicSaNumnantTot[tabFichier4b[cST_CODE_SAMT]] += montant;
+                            dicSaMontantTot[tabFichier4b[cST_CODE_SAMT]] += montant;
                         }
                         else
                         {
-                            dicSaNumnantTot.Add(tabFichier4b[cST_CODE_SAMT], montant);
+                            dicSaMontantTot.Add(tabFichier4b[cST_CODE_SAMT], montant);
                         }
 
                         if (!errGlobal)
@@ -277,9 +276,9 @@ namespace Quatevia.ENCC.Aramis.Service
                     dtr.Columns.Add("SA intervenant");
                     dtr.Columns.Add("Montant total");
 
-                    foreach (String key in dicSaNumnantTot.Keys)
+                    foreach (String key in dicSaMontantTot.Keys)
                     {
-                        dtr.Rows.Add(key, dicSaNumnantTot[key]);
+                        dtr.Rows.Add(key, dicSaMontantTot[key]);
                     }
 
                     r.DonneesRapport = dtr;
@@ -292,9 +291,9 @@ namespace Quatevia.ENCC.Aramis.Service
                     dtr.Columns.Add("SA intervenant");
                     dtr.Columns.Add("Passages");
 
-                    foreach (String key in dicSaNumnanPas.Keys)
+                    foreach (String key in dicSaNbPassages.Keys)
                     {
-                        dtr.Rows.Add(key, dicSaNumnanPas[key]);
+                        dtr.Rows.Add(key, dicSaNbPassages[key]);
                     }
 
                     r.DonneesRapport = dtr;
@@ -313,7 +312,7 @@ namespace Quatevia.ENCC.Aramis.Service
             }
             finally
             {
-                EnregistrerDsControl(dscont, supprimerFichierValide, cptrLignefic, filerrorxsd);
+                EnregistrerDsControl(dscont, supprimerFichierValide, cptrLignefic, nomfichierErr);
                 if (readerFichier4b != null)
                 {
                     readerFichier4b.Close();
@@ -369,7 +368,7 @@ namespace Quatevia.ENCC.Aramis.Service
                 }
                 else
                 {
-                    return TransformationEnListObjet((List<List<object>>)Etat.BaseEtab.Selection("select Id, IdentSej,  Date, Intervenant, MntTotal, NumSequentiel, NumSequence from FICHIER4B"));
+                    return TransformationEnListObjet(Etat.BaseEtab.Selection("select Id, IdentSej,  Date, Intervenant, MntTotal, NumSequentiel, NumSequence from FICHIER4B"));
                 }
             }
             catch (Exception ex)
