@@ -87,7 +87,6 @@ namespace Quatevia.ENCC.Aramis.Service
 
                         if (erreurLigne == false)
                         {
-                            tabChamp[indiceIdentSejour] = tabChamp[indiceIdentSejour];
                             if (!(controlChampNonNull(tabChamp[indiceIdentSejour])))
                             {
                                 AjouterErreurDsControl(ref dscontrole, prefix + "CG006", Controle.LIB_CG006, ligneFichier, true, nbEnreg);
@@ -101,11 +100,11 @@ namespace Quatevia.ENCC.Aramis.Service
                                 {
                                     if (Quatevia.ENCC.AramisBase.SERVICE.Etat.EtabEnCours.Statut == Statut.HAD)
                                     {
-                                        lstItem = rpssSrv.ObtenirRpssParId(tabChamp[indiceIdentSejour].ToString().ToUpper().PadLeft(9, '0'));
+                                        lstItem = rpssSrv.ObtenirRpssParId(tabChamp[indiceIdentSejour].ToUpper().PadLeft(9, '0'));
                                     }
                                     else
                                     {
-                                        lstItem = rpssSrv.ObtenirRpssParId(tabChamp[indiceIdentSejour].ToString().ToUpper().PadLeft(20, '0'));
+                                        lstItem = rpssSrv.ObtenirRpssParId(tabChamp[indiceIdentSejour].ToUpper().PadLeft(20, '0'));
                                     }
                                     if (lstItem.Count == 0)
                                     {
@@ -116,11 +115,11 @@ namespace Quatevia.ENCC.Aramis.Service
                                     {
                                         if (Quatevia.ENCC.AramisBase.SERVICE.Etat.EtabEnCours.Statut == Statut.HAD)
                                         {
-                                            fichier5.IdentSejour = tabChamp[indiceIdentSejour].ToString().ToUpper().PadLeft(9, '0');
+                                            fichier5.IdentSejour = tabChamp[indiceIdentSejour].ToUpper().PadLeft(9, '0');
                                         }
                                         else
                                         {
-                                            fichier5.IdentSejour = tabChamp[indiceIdentSejour].ToString().ToUpper().PadLeft(20, '0');
+                                            fichier5.IdentSejour = tabChamp[indiceIdentSejour].ToUpper().PadLeft(20, '0');
                                         }
                                         fichier5.NumSequentiel = lstItem[0].NumSequentielSejour;
                                     }
