@@ -23,8 +23,8 @@ namespace Quatevia.ENCC.Aramis.Service
             if (scenario1)
                 throw new ApplicationException("La scénario 1 n'est pas applicable à ce fichier");
 
-            string chp1 = NOM_FIC_ERREUR + ID_FIC + ".csv";
-            VerifierFichierOuvert(_nomRepFichiers + chp1);
+            string nomFicErreur = NOM_FIC_ERREUR + ID_FIC + ".csv";
+            VerifierFichierOuvert(_nomRepFichiers + nomFicErreur);
 
             dsControle dsControl = new dsControle();
             dsControl.FichierEnControl = new Quatevia.ENCC.AramisBase.DOMAINE.FichierImport(ID_FIC, nomfichier);
@@ -93,7 +93,6 @@ namespace Quatevia.ENCC.Aramis.Service
 
                         if (!(erreurLigne))
                         {
-                            ligneSplit[numFIP] = ligneSplit[numFIP];
                             // Champ F1
                             if (!controlChampNonNull(ligneSplit[numFIP]))
                             {
@@ -391,7 +390,7 @@ namespace Quatevia.ENCC.Aramis.Service
             }
             finally
             {
-                EnregistrerDsControl(dsControl, erreurFichier, nbLig, chp1);
+                EnregistrerDsControl(dsControl, erreurFichier, nbLig, nomFicErreur);
 
                 if (lecteur != null)
                 {
