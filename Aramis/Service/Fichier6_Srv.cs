@@ -32,7 +32,7 @@ namespace Quatevia.ENCC.Aramis.Service
             StreamReader lecteur = null;
             RPSSSrv rpssServ = new RPSSSrv();
 
-            int numFIP = 0;
+            int numIdentSejour = 0;
             int numDateDePassage = 1;
             int numCodeSA = 2;
             int numMontantHI = 3;
@@ -94,25 +94,25 @@ namespace Quatevia.ENCC.Aramis.Service
                         if (!(erreurLigne))
                         {
                             // Champ F1
-                            if (!controlChampNonNull(ligneSplit[numFIP]))
+                            if (!controlChampNonNull(ligneSplit[numIdentSejour]))
                             {
                                 AjouterErreurDsControl(ref dsControl, prefixeErreurCode + Controle.CODE_CG006, Controle.LIB_CG006, ligne, true, nbLig);
                                 erreurLigne = true;
                             }
                             // Vérif de l'existance de l'identifiant séjour dans le fichier 5, si pas d'erreur au CG006
-                            else if (lstRPSS.Count <= 0 || (lstRPSS.Count > 0 && lstRPSS[0].NumsejourHAD != ligneSplit[numFIP]))
+                            else if (lstRPSS.Count <= 0 || (lstRPSS.Count > 0 && lstRPSS[0].NumsejourHAD != ligneSplit[numIdentSejour]))
                             {
-                                lstRPSS = rpssServ.ObtenirRpssParId(ligneSplit[numFIP]);
+                                lstRPSS = rpssServ.ObtenirRpssParId(ligneSplit[numIdentSejour]);
 
                                 if (lstRPSS.Count == 0)
                                 {
                                     if (Etat.EtabEnCours.Statut == Statut.HAD)
                                     {
-                                        lstRPSS = rpssServ.ObtenirRpssParId(ligneSplit[numFIP].ToUpper().PadLeft(9, '0'));
+                                        lstRPSS = rpssServ.ObtenirRpssParId(ligneSplit[numIdentSejour].ToUpper().PadLeft(9, '0'));
                                     }
                                     else
                                     {
-                                        lstRPSS = rpssServ.ObtenirRpssParId(ligneSplit[numFIP].ToUpper().PadLeft(20, '0'));
+                                        lstRPSS = rpssServ.ObtenirRpssParId(ligneSplit[numIdentSejour].ToUpper().PadLeft(20, '0'));
                                     }
 
                                     if (lstRPSS.Count == 0)
@@ -124,11 +124,11 @@ namespace Quatevia.ENCC.Aramis.Service
                                     {
                                         if (Etat.EtabEnCours.Statut == Statut.HAD)
                                         {
-                                            f6.IdentSejour = ligneSplit[numFIP].ToUpper().PadLeft(9, '0');
+                                            f6.IdentSejour = ligneSplit[numIdentSejour].ToUpper().PadLeft(9, '0');
                                         }
                                         else
                                         {
-                                            f6.IdentSejour = ligneSplit[numFIP].ToUpper().PadLeft(20, '0');
+                                            f6.IdentSejour = ligneSplit[numIdentSejour].ToUpper().PadLeft(20, '0');
                                         }
 
                                         f6.NumSequentiel = lstRPSS[0].NumSequentielSejour;
@@ -136,7 +136,7 @@ namespace Quatevia.ENCC.Aramis.Service
                                 }
                                 else
                                 {
-                                    f6.IdentSejour = ligneSplit[numFIP];
+                                    f6.IdentSejour = ligneSplit[numIdentSejour];
                                     f6.NumSequentiel = lstRPSS[0].NumSequentielSejour;
                                 }
                             }
