@@ -35,8 +35,8 @@ namespace Quatevia.ENCC.Aramis.Service
 
         public dsControle ControleFichierLogist7(string nomfichier)
         {
-            string erreur = NOM_FIC_ERREUR + Fichier7_Srv.ID_FIC + ".csv";
-            VerifierFichierOuvert(_nomRepFichiers + erreur);
+            string nomFicErreur = NOM_FIC_ERREUR + Fichier7_Srv.ID_FIC + ".csv";
+            VerifierFichierOuvert(_nomRepFichiers + nomFicErreur);
             dsControle dataInfo = new dsControle();
             dataInfo.FichierEnControl = new FichierImport(Fichier7_Srv.ID_FIC, nomfichier);
 
@@ -50,7 +50,7 @@ namespace Quatevia.ENCC.Aramis.Service
             int INT_CH_NAT_LDP = 2;
             long totalPassageCompteur = 0;
             bool err = false;
-            bool err1 = false;
+            bool erreurFichier = false;
             string Prefixeerreur = "F" + Fichier7_Srv.ID_FIC + "-";
 
             int cptLigneErreur = 0;
@@ -101,7 +101,6 @@ namespace Quatevia.ENCC.Aramis.Service
                         // C01 – Contrôle que les zones n’existent pas à 0
                         if (!err)
                         {
-                            arrayLigne[INT_CH_NUM_SEJ] = arrayLigne[INT_CH_NUM_SEJ];
                             // Contrôle si le contenu du champ NumSej du séjour n’est pas nul
                             if (!controlChampNonNull(arrayLigne[INT_CH_NUM_SEJ]))
                             {
@@ -201,7 +200,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             lstF7.Add(fichier7);
                         }
 
-                        err1 = err1 ? true : err;
+                        erreurFichier = erreurFichier ? true : err;
 
                     }                 
                 }
@@ -215,11 +214,11 @@ namespace Quatevia.ENCC.Aramis.Service
                 {
                     cpt--;
                     AjouterErreurDsControl(ref dataInfo, Prefixeerreur + "C04", Controle.DOUBLONS_SEJOUR_NATURE_LDP, "Séjour : " + fic.IdentSejour, true, cpt);
-                    err1 = true;
+                    erreurFichier = true;
                 }
 
                 //Vérifier s'il n'y a aucune erreur
-                if (!err1)
+                if (!erreurFichier)
                 {
                     // Info passage pour chaque séjour
                     Rapport rapport = new Rapport();
@@ -238,16 +237,16 @@ namespace Quatevia.ENCC.Aramis.Service
             }
             catch (ControlerSrv.AnnulationImportException)
             {
-                err1 = true;
+                erreurFichier = true;
             }
             catch (Exception ex)
             {
-                err1 = true;
+                erreurFichier = true;
                 throw new AramisException(ex, "ControleFichierLogist7");
             }
             finally
             {
-                EnregistrerDsControl(dataInfo, err1, cptLigneErreur, erreur);
+                EnregistrerDsControl(dataInfo, erreurFichier, cptLigneErreur, nomFicErreur);
 
                 if (sr != null)
                 {
