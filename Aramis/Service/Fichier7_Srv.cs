@@ -60,7 +60,7 @@ namespace Quatevia.ENCC.Aramis.Service
             try
             {
                 // Lecture du fichier
-                sr = new StreamReader(@nomfichier);
+                sr = new StreamReader(nomfichier);
                 string ligne = "";
 
                 CreationTable();
@@ -208,9 +208,9 @@ namespace Quatevia.ENCC.Aramis.Service
 
                 // ENREGISTREMENT BASE
                 EnregistrerListe(lstF7);
-                List<Fichier7> lstrec = RecupererLogist7DoublonsSejourNature();
+                List<Fichier7> lstDoublons = RecupererLogist7DoublonsSejourNature();
                 int cpt = 0;
-                foreach (Fichier7 fic in lstrec)
+                foreach (Fichier7 fic in lstDoublons)
                 {
                     cpt--;
                     AjouterErreurDsControl(ref dataInfo, Prefixeerreur + "C04", Controle.DOUBLONS_SEJOUR_NATURE_LDP, "Séjour : " + fic.IdentSejour, true, cpt);
@@ -328,13 +328,13 @@ namespace Quatevia.ENCC.Aramis.Service
             {
                 foreach (var oList in list)
                 {
-                    Fichier7 A7 = new Fichier7();
-                    A7.Id = Convert.ToInt32(oList[0]);
-                    A7.IdentSejour = Convert.ToString(oList[1]);
-                    A7.NbPassage = Convert.ToInt32(oList[2]);
-                    A7.NatureLDP = Convert.ToInt32(oList[3]);
-                    A7.NumSequentiel = Convert.ToString(oList[4]);
-                    loflogist7.Add(A7);
+                    Fichier7 fichier7 = new Fichier7();
+                    fichier7.Id = Convert.ToInt32(oList[0]);
+                    fichier7.IdentSejour = Convert.ToString(oList[1]);
+                    fichier7.NbPassage = Convert.ToInt32(oList[2]);
+                    fichier7.NatureLDP = Convert.ToInt32(oList[3]);
+                    fichier7.NumSequentiel = Convert.ToString(oList[4]);
+                    loflogist7.Add(fichier7);
                 }
             }
             catch (Exception ex)
