@@ -21,14 +21,14 @@ namespace Quatevia.ENCC.Aramis.Service
 
         public dsControle ControleFichier8(string nomfichier)
         {
-            string fic = FicEntreeBase_Srv.NOM_FIC_ERREUR + ID_FIC + ".csv";
+            string nomFicErreur = FicEntreeBase_Srv.NOM_FIC_ERREUR + ID_FIC + ".csv";
 
-            VerifierFichierOuvert(_nomRepFichiers + fic);
+            VerifierFichierOuvert(_nomRepFichiers + nomFicErreur);
 
             dsControle dsControl = new dsControle();
             dsControl.FichierEnControl = new FichierImport(ID_FIC, nomfichier);
 
-            StreamReader Stream = null;
+            StreamReader lecteur = null;
             
             //Issue 03522
             RPSSSrv service = new RPSSSrv();
@@ -38,7 +38,7 @@ namespace Quatevia.ENCC.Aramis.Service
             int champSAMT = 1;
             int champNbUO = 2;
             int champdate = 3;
-            int nbFic8 = 4;
+            int nbChamps = 4;
 
             Dictionary<string, long> dicCodeSAMTNbUO = new Dictionary<string, long>();
 
@@ -56,11 +56,11 @@ namespace Quatevia.ENCC.Aramis.Service
 
             try
             {
-                Stream = new StreamReader(nomfichier);
+                lecteur = new StreamReader(nomfichier);
                 CreationTable();
 
                 string ligne = null;
-                while ((ligne = Stream.ReadLine()) != null)
+                while ((ligne = lecteur.ReadLine()) != null)
                 {
                     //Bug 02584
                     Fichier8 fichier8 = new Fichier8();
@@ -82,7 +82,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             AjouterErreurDsControl(ref dsControl, prefixe + "CG001", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG001, ligne, true, numeroligne);
                             bBloquant = true;
                         }
-                        else if (!controleNombreChamp(ligne, nbFic8))
+                        else if (!controleNombreChamp(ligne, nbChamps))
                         {
                             AjouterErreurDsControl(ref dsControl, prefixe + "CG002", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG002, ligne, true, numeroligne);
                             bBloquant = true;
@@ -345,10 +345,10 @@ namespace Quatevia.ENCC.Aramis.Service
             finally
             {
 
-                EnregistrerDsControl(dsControl, bEchec, numeroligne, fic);
-                if (Stream != null)
+                EnregistrerDsControl(dsControl, bEchec, numeroligne, nomFicErreur);
+                if (lecteur != null)
                 {
-                    Stream.Close();
+                    lecteur.Close();
                 }
                 ValiderImportFichiersEntree();
             }
