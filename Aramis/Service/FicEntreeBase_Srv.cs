@@ -173,7 +173,6 @@ namespace Quatevia.ENCC.Aramis.Service
         /// </summary>
         public void ValiderImportFichiersEntree()
         {
-            FichierImportSrv service = new FichierImportSrv();
             try
             {
                 //Validation de l'étape
