@@ -39,7 +39,7 @@ namespace Quatevia.ENCC.Aramis
 
             try
             {
-                FichierImport fi = _ficImpSrv.RecupererFichierImportParId(1);
+                FichierImport fi = _ficImpSrv.RecupererFichierImportParId(Fichier1_Srv.ID_FIC);
 
                 fImpCharge1MatLoc.TitreFichier = fi.TitreFichier;
                 fImpCharge1MatLoc.TitreRapport = "Résultat de l'import du fichier" + fi.Id;
@@ -52,7 +52,7 @@ namespace Quatevia.ENCC.Aramis
 
                 fImpCharge1MatLoc.TitreRapport = fi.TitreFichier;
 
-                fi = _ficImpSrv.RecupererFichierImportParId(2);
+                fi = _ficImpSrv.RecupererFichierImportParId(Fichier2_Srv.ID_FIC);
 
                 fImpCharge2MatAchat.TitreFichier = fi.TitreFichier;
                 fImpCharge2MatAchat.TitreRapport = "Résultat de l'import du fichier" + fi.Id;
@@ -69,7 +69,7 @@ namespace Quatevia.ENCC.Aramis
                 fImpCharge2MatAchat.Enabled = true;
 
 
-                fi = _ficImpSrv.RecupererFichierImportParId(3);
+                fi = _ficImpSrv.RecupererFichierImportParId(Fichier3_Srv.ID_FIC);
 
                 fImpCharge3Autres.TitreFichier = fi.TitreFichier;
                 fImpCharge3Autres.TitreRapport = "Résultat de l'import du fichier" + fi.Id;
@@ -87,7 +87,7 @@ namespace Quatevia.ENCC.Aramis
                 fImpCharge3Autres.CheminTextBox = fi.CheminFichier;
                 fImpCharge3Autres.Enabled = true;
 
-                fi = _ficImpSrv.RecupererFichierImportParId(4);
+                fi = _ficImpSrv.RecupererFichierImportParId(Fichier4_Srv.ID_FIC);
 
                 fImpCharge4CptTiers.TitreFichier = fi.TitreFichier;
                 fImpCharge4CptTiers.TitreRapport = "Résultat de l'import du fichier" + fi.Id;
@@ -105,7 +105,7 @@ namespace Quatevia.ENCC.Aramis
                     fImpCharge4CptTiers.Enabled = false;
                 }
 
-                fi = _ficImpSrv.RecupererFichierImportParId(9);
+                fi = _ficImpSrv.RecupererFichierImportParId(Fichier4bis_Srv.ID_FIC);
 
                 fImpCharge4bis.TitreFichier = fi.TitreFichier;
                 fImpCharge4bis.TitreRapport = "Résultat de l'import du fichier 4bis";
@@ -121,7 +121,7 @@ namespace Quatevia.ENCC.Aramis
                     fImpCharge4bis.Enabled = false;
                 }
 
-                fi = _ficImpSrv.RecupererFichierImportParId(8);
+                fi = _ficImpSrv.RecupererFichierImportParId(Fichier8_Srv.ID_FIC);
 
                 fImpFichier8.TitreFichier = fi.TitreFichier;
                 fImpFichier8.TitreRapport = "Résultat de l'import du fichier" + fi.Id;
@@ -409,10 +409,10 @@ namespace Quatevia.ENCC.Aramis
                     if (listFichier[3].ImportOK)
                     {
                         //RecupererFichier3
-                        string strpath1 = Etat.EtabEnCours.CheminEtablissement + ConfigurationManager.AppSettings["REP_EXPORT"] + @"\ExportFichier3.txt";
-                        if (File.Exists(strpath1))
+                        string strpath3 = Etat.EtabEnCours.CheminEtablissement + ConfigurationManager.AppSettings["REP_EXPORT"] + @"\ExportFichier3.txt";
+                        if (File.Exists(strpath3))
                         {
-                            StreamReader streamReader = new StreamReader(strpath1);
+                            StreamReader streamReader = new StreamReader(strpath3);
                             string line = null;
                             while ((line = streamReader.ReadLine()) != null)
                             {
