@@ -66,7 +66,6 @@ namespace Quatevia.ENCC.Aramis
 
                 #region SI LES ETAPES PRECEDATES NE SONT PAS ALLEES JUSQU'AU BOUT
                 // On affiche le message d'erreur
-                messageProbleme = string.Empty;
                 messageProbleme = _srvEtape.GererMessageEtape(EnumEtape.TransmissionBase);
                 if (messageProbleme != string.Empty)
                 {
