@@ -121,7 +121,7 @@ namespace Quatevia.ENCC.Aramis
         /// </summary>
         private void btnEnregistrer_Click(object sender, EventArgs e)
         {
-            EtablissementSrv _srvIdentification = new EtablissementSrv();
+            EtablissementSrv srvIdentification = new EtablissementSrv();
             Cursor.Current = Cursors.WaitCursor;
             try
             {
@@ -142,7 +142,7 @@ namespace Quatevia.ENCC.Aramis
                     {
                         throw new Exception(Message.ERREUR_CHOIX_IDENTIFICATION);
                     }
-					_srvIdentification.Enregistrer(Quatevia.ENCC.AramisBase.SERVICE.Etat.EtabEnCours);
+					srvIdentification.Enregistrer(Quatevia.ENCC.AramisBase.SERVICE.Etat.EtabEnCours);
 
                     if (Quatevia.ENCC.AramisBase.SERVICE.Etat.EtabEnCours.IdentSej == TypeIdentSejour.Sejour || ifIdentSej.FicImport.NbErreurB <= 0)
                     {
