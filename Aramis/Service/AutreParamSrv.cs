@@ -81,13 +81,13 @@ namespace Quatevia.ENCC.Aramis.Service
        
         public string ObtenirScenario()
         {
-            string version = "-1";
+            string scenario = "-1";
             try
             {
                 ChargerListeAutreParam();
                 if (_ListeAutreParam.ContainsKey(PARAM_SCENARIO))
                 {
-                    version = _ListeAutreParam[PARAM_SCENARIO];
+                    scenario = _ListeAutreParam[PARAM_SCENARIO];
                 }
 
             }
@@ -95,7 +95,7 @@ namespace Quatevia.ENCC.Aramis.Service
             {
                 throw new AramisException(ex, "ObtenirScenario");
             }
-            return version;
+            return scenario;
         }
 
         public void EnregistrerScenario(string valeur)
@@ -112,13 +112,13 @@ namespace Quatevia.ENCC.Aramis.Service
 
         public string ObtenirHonoDirectSej()
         {
-            string version = "-1";
+            string honoDirectSej = "-1";
             try
             {
                 ChargerListeAutreParam();
                 if (_ListeAutreParam.ContainsKey(PARAM_HONO_DIRECT_SEJOUR))
                 {
-                    version = _ListeAutreParam[PARAM_HONO_DIRECT_SEJOUR];
+                    honoDirectSej = _ListeAutreParam[PARAM_HONO_DIRECT_SEJOUR];
                 }
 
             }
@@ -126,7 +126,7 @@ namespace Quatevia.ENCC.Aramis.Service
             {
                 throw new AramisException(ex, "ObtenirHonoDirectSej");
             }
-            return version;
+            return honoDirectSej;
         }
 
         public void EnregistrerHonoDirectSej(string valeur)
@@ -174,17 +174,17 @@ namespace Quatevia.ENCC.Aramis.Service
         /// <param name="valdefaut">Valeur par defaut, si le paramètre est non trouvé</param>        
         public string ObtenirAutreParam(string cle, string valdefaut)
         {
-            string version = "";
+            string valeur = "";
             try
             {
                 ChargerListeAutreParam();
                 if (_ListeAutreParam.ContainsKey(cle))
                 {
-                    version = _ListeAutreParam[cle];
+                    valeur = _ListeAutreParam[cle];
                 }
                 else
                 {
-                    version = valdefaut;
+                    valeur = valdefaut;
                 }
 
             }
@@ -192,7 +192,7 @@ namespace Quatevia.ENCC.Aramis.Service
             {
                 throw new AramisException(ex, "ObtenirAutreParam");
             }
-            return version;
+            return valeur;
         }
 
         #endregion
