@@ -35,7 +35,7 @@ namespace Quatevia.ENCC.Aramis
             
             try
             {
-                f = _ficImpSrv.RecupererFichierImportParId(5);
+                f = _ficImpSrv.RecupererFichierImportParId(Fichier5_Srv.ID_FIC);
                 fImpSuivi5.TitreFichier = f.TitreFichier;
                 fImpSuivi5.TitreRapport = "Résultat de l'import du fichier" + f.Id;
                 fImpSuivi5.NomFichierHtml = new FileInfo(Etat.EtabEnCours.CheminFichiers + "ErreurFichier" + f.Id + ".html");
@@ -52,7 +52,7 @@ namespace Quatevia.ENCC.Aramis
                     fImpSuivi5.TitrelkbRapport = String.Format(Quatevia.ENCC.AramisBase.SERVICE.Message.LIEN_RAPPORT_ERREUR, f.NbErreurB, f.NbErreurNB);
                 }
 
-                f = _ficImpSrv.RecupererFichierImportParId(6);
+                f = _ficImpSrv.RecupererFichierImportParId(Fichier6_Srv.ID_FIC);
                 fImpSuivi6.TitreFichier = f.TitreFichier;
                 fImpSuivi6.TitreRapport = "Résultat de l'import du fichier" + f.Id;
                 fImpSuivi6.NomFichierHtml = new FileInfo(Etat.EtabEnCours.CheminFichiers + "ErreurFichier" + f.Id + ".html");
