@@ -75,8 +75,7 @@ namespace Quatevia.ENCC.Aramis {
         }
         
         /// <summary>
-        ///   Recherche une chaîne localisée semblable à L&apos;export du PMSI est effectué.
-        ///Veuillez valider l&apos;étape &quot;Accusé réception du PMSI par l&apos;établissement&quot;..
+        ///   Recherche une chaîne localisée semblable à L&apos;archive {0} a été générée dans le dossier :{1}.
         /// </summary>
         internal static string EXPORT_OK {
             get {
