@@ -1,4 +1,4 @@
-// Remplaçant de la bibliothèque zip Atih.Outils.ZipLib.dll (ZipForge) de l'installation Windows, indisponible ici.
+// Remplaçant de la bibliothèque zip Atih.Outils.ZipLib.dll de l'installation Windows, indisponible ici.
 // Elle confie le travail à System.IO.Compression.ZipFile.
 using System.IO;
 using System.IO.Compression;
