@@ -160,7 +160,7 @@ namespace Quatevia.ENCC.Aramis
                 {
                     lblFinessValeur.Text = Etat.EtabEnCours.FINESS + " - " + Etat.EtabEnCours.RaisonSociale;
 
-                    lblStatutValeur.Text = Etat.EtabEnCours.Statut.ToString().ToUpper();
+                    lblStatutValeur.Text = Etat.EtabEnCours.Statut == Statut.EX_DG ? "ex-DG" : "ex-OQN";
 
                     RemplirListeSA();
 

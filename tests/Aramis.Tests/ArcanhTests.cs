@@ -63,6 +63,7 @@ namespace Aramis.Tests
                 Assert.Contains("L'import du fichier du paramétrage est correctement effectué", boites.Tout);
                 Assert.EndsWith(Jeux.FINESS + " - HAD Exemple", fenetre.Text);
                 Assert.Equal(3, Fenetre.Champ<ListView>(ecran, "listView1").Items.Count);
+                Assert.Equal("ex-DG", Fenetre.Champ<Label>(ecran, "lblStatutValeur").Text);
 
                 EtapeSrv etapes = new EtapeSrv();
                 Assert.True(etapes.RecupererEtape(EnumEtape.ARCANH).Valide);
