@@ -188,6 +188,7 @@ namespace Quatevia.ENCC.Aramis
                 EtablissementGeoSrv srvEtabGeo = new EtablissementGeoSrv();
 
                 _prefixeficPMSI = "";
+                _legSrv = new LEGSrv(per);
                 foreach (EtablissementGeo etabGeo in Etat.EtabEnCours.ListEtabGeo)
                 {
                     _prefixeficPMSI = _srvImporter.RecupereFichierValiderEPmsi(etabGeo.FinessGeo, ref per, etabGeo.SignaturePmsi, etabGeo.NomArchivePMSI, txtRepSauvegarde.Text, "");
@@ -236,7 +237,6 @@ namespace Quatevia.ENCC.Aramis
                     }
 
                     new EtablissementSrv().Enregistrer(Etat.EtabEnCours);
-                    _legSrv = new LEGSrv(per);
                     _ctrlLEG = _legSrv.GenererRapportErreurLEG(repTraitement + nomBase + ".leg");
                 }
 

@@ -12,13 +12,14 @@ namespace Quatevia.ENCC.AramisBase.SERVICE
     public class LEGSrv
     {
         private readonly Periode _periode;
+        private readonly dsLEG _anomalies = new dsLEG();
 
         public LEGSrv(Periode periode)
         {
             _periode = periode;
         }
 
-        /// <summary>Le dernier fichier lu contient des anomalies.</summary>
+        /// <summary>Les fichiers lus contiennent des anomalies.</summary>
         public bool ErreurExiste { get; private set; }
 
         /// <summary>Rapport HTML des anomalies de la période.</summary>
@@ -31,11 +32,13 @@ namespace Quatevia.ENCC.AramisBase.SERVICE
             }
         }
 
-        /// <summary>Lit les anomalies du fichier .leg et en fait le rapport de la période.</summary>
+        /// <summary>
+        /// Lit les anomalies du fichier .leg et fait le rapport de la période avec celles des fichiers déjà lus
+        /// (un fichier par établissement géographique).
+        /// </summary>
         public dsLEG GenererRapportErreurLEG(string fichierLeg)
         {
-            dsLEG anomalies = new dsLEG();
-            DataTable erreurs = anomalies.Tables["ERREUR_LEG"];
+            DataTable erreurs = _anomalies.Tables["ERREUR_LEG"];
             if (File.Exists(fichierLeg))
             {
                 foreach (string ligne in File.ReadAllLines(fichierLeg, System.Text.Encoding.Default))
@@ -66,13 +69,13 @@ namespace Quatevia.ENCC.AramisBase.SERVICE
                 parametres.AddParam("nbLignes", string.Empty, erreurs.Rows.Count.ToString());
                 parametres.AddParam("nbErreurB", string.Empty, "0");
                 parametres.AddParam("nbErreurNB", string.Empty, erreurs.Rows.Count.ToString());
-                RapportHtml.Generer(anomalies, rapport.FullName, parametres);
+                RapportHtml.Generer(_anomalies, rapport.FullName, parametres);
             }
             else if (rapport.Exists)
             {
                 rapport.Delete();
             }
-            return anomalies;
+            return _anomalies;
         }
     }
 }

@@ -68,6 +68,27 @@ namespace Aramis.Tests
         }
 
         [Fact]
+        public void DeuxSitesGeographiques_LesAnomaliesDuPremierSontMontrees()
+        {
+            const string autreSite = "750000035";
+            new ImporterArcanhHADSrv().ImportArcanHHAD(Jeux.Zip(Fichier("deux_sites.zip"), "arcanh_had.txt",
+                "ETAB;" + Jeux.FINESS + ";HAD Exemple;EX_DG;2016\nGEO;" + Jeux.FINESS_GEO + "\nGEO;" + autreSite + "\n"));
+            new EtapeSrv().ValiderEtape(EnumEtape.ARCANH);
+            Jeux.ArchivePmsi(Fichier("sauvegarde"), Jeux.FINESS_GEO + ".2016.12.20170115", 12, 9);
+            string archive = Path.Combine(Fichier("sauvegarde"), autreSite + ".2016.12.20170116.");
+            Jeux.Zip(archive + "in.zip", autreSite + ".2016.12.rpss.txt", "");
+            Jeux.Zip(archive + "out.zip", new Dictionary<string, string> { { autreSite + ".2016.12.tra", "" }, { autreSite + ".2016.12.leg", "" } });
+
+            using (BoitesMessage boites = new BoitesMessage())
+            using (frmAramis fenetre = Fenetre.Ouvrir())
+            {
+                Importer(fenetre, PERIODE_TEST, Fichier("sauvegarde"));
+                Assert.Contains("Des anomalies non bloquantes ont été détectées", boites.Tout);
+                Assert.Contains("frmReportView", boites.Tout);
+            }
+        }
+
+        [Fact]
         public void M12_ImporteLArchiveQueDesigneLaPlateforme()
         {
             string plateforme = Fichier("plateforme");
