@@ -60,7 +60,8 @@ namespace Quatevia.ENCC.Aramis
                     }
                     catch (Exception)
                     {
-
+                        // l'erreur est affichée à la fermeture de l'application, ci-dessous
+                        throw;
                     }
                 }
             }

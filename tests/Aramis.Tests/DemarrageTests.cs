@@ -111,6 +111,18 @@ namespace Aramis.Tests
         }
 
         [Fact]
+        public void BaseIllisible_LeDemarrageDitPourquoiIlSArrete()
+        {
+            DemarrerProgramme();
+            File.WriteAllText(Etat.BaseEtab.CheminBase, "pas une base SQLite");
+            using (BoitesMessage boites = new BoitesMessage())
+            {
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(frmAramis).Assembly.Location, new string[0]);
+                Assert.Equal("Fermeture de l'application", Assert.Single(boites.Titres));
+            }
+        }
+
+        [Fact]
         public void Etapes_PrerequisEtDevalidationDesEtapesSuivantes()
         {
             EtapeSrv etapes = new EtapeSrv();
