@@ -249,7 +249,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             }
                             else if (!controlDecimal(champ[iMontant]))
                             {
-                                AjouterErreurDsControl(ref ctle, Controle.CHP_CG004.NomCtrl, Controle.LIB_CG004, ligne, true,indexLigne);
+                                AjouterErreurDsControl(ref ctle, num_ctl + Controle.CHP_CG004.NomCtrl, Controle.LIB_CG004, ligne, true,indexLigne);
                                 erreur = true;
                             }
                             else

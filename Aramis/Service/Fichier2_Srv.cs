@@ -281,7 +281,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             }
                             else if (!controlDecimal(tabLine[montant]))
                             {
-                                AjouterErreurDsControl(ref dataserr, "CG004", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG004, line, false, numeroligne);
+                                AjouterErreurDsControl(ref dataserr, strLibErrConstant + "CG004", Quatevia.ENCC.AramisBase.SERVICE.Controle.LIB_CG004, line, false, numLigne);
                             }
                             else
                             {

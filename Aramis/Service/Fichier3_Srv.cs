@@ -295,7 +295,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             }
                             else if (!controlDecimal(arTemp[C_F3_MONTANT]))
                             {
-                                AjouterErreurDsControl(ref dsControle1, "CG004", Controle.LIB_CG004,
+                                AjouterErreurDsControl(ref dsControle1, debase + "CG004", Controle.LIB_CG004,
                                                        ligne, true, numLigne);
                                 erreur = true;
                             }
@@ -553,7 +553,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                     foreach (string nbJourVerif in dicNbJoursCouv.Keys)
                     {
-                        tabTemp2.Rows.Add(nbJourVerif, Math.Round((dicNbJoursCouv[nbJourVerif] / numLigne) * 100, 2));
+                        tabTemp2.Rows.Add(nbJourVerif, Math.Round((dicNbJoursCouv[nbJourVerif] / lstFichier3.Count) * 100, 2));
                     }
                     rapport2.DonneesRapport = tabTemp2;
                     AjouterRapportDsControl(ref dsControle1, rapport2);

@@ -163,6 +163,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                             int naturedate_int = -1;
                             int typedepense_int = -1;
+                            int.TryParse(champFichier[POS_NATURE_DATE], out naturedate_int);
 
                             //Contrôle type de dépense (C01, C02)
                             if (!controlChampNonNull(champFichier[POS_TYPEDEPENSE]))
@@ -173,7 +174,6 @@ namespace Quatevia.ENCC.Aramis.Service
                             else
                             {
                                 int.TryParse(champFichier[POS_TYPEDEPENSE], out typedepense_int);
-                                int.TryParse(champFichier[POS_NATURE_DATE], out naturedate_int);
                                 if (!typedepense.Contains(champFichier[POS_TYPEDEPENSE]))
                                 {
                                     AjouterErreurDsControl(ref dsCtrl, ChampChrono + "C02", Controle.TYPE_DEP_NON_ACCEPTE, ligneFic, true, numLgn);
@@ -227,7 +227,7 @@ namespace Quatevia.ENCC.Aramis.Service
                             {
                                 if (!controlDecimal(champFichier[POS_MONTANT]))
                                 {
-                                    AjouterErreurDsControl(ref dsCtrl, "CG004", Controle.LIB_CG004, ligneFic, true, numLgn);
+                                    AjouterErreurDsControl(ref dsCtrl, ChampChrono + "CG004", Controle.LIB_CG004, ligneFic, true, numLgn);
                                     BoolErr = true;
                                 }
                                 else if (!Decimal.TryParse(champFichier[POS_MONTANT], out montant) || montant <= 0)

@@ -263,7 +263,7 @@ namespace Quatevia.ENCC.Aramis.Service
 
                                 if (!controlDecimal(ligneSplit[numMontantHI]))
                                 {
-                                    AjouterErreurDsControl(ref dsControl, Controle.CODE_CG004, Controle.LIB_CG004, ligne, true, nbLig);
+                                    AjouterErreurDsControl(ref dsControl, prefixeErreurCode + Controle.CODE_CG004, Controle.LIB_CG004, ligne, true, nbLig);
                                     erreurLigne = true;
                                 }
                                 else if (ligneSplit[numMontantHI] == string.Empty || montant == 0)

@@ -208,8 +208,10 @@ namespace Quatevia.ENCC.AramisBase.IHM
 
         private void btnEnregistrer_Click(object sender, EventArgs e)
         {
+            // un fichier introuvable n'est pas contrôlé : le résultat précédent reste, sans être annoncé de nouveau
+            dsControle precedent = DsControle;
             GererImportFichier();
-            if (DsControle != null)
+            if (DsControle != null && DsControle != precedent)
             {
                 FichierImport resultat = DsControle.FichierEnControl;
                 if (resultat.NbErreurB > 0)

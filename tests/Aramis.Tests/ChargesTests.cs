@@ -86,7 +86,7 @@ namespace Aramis.Tests
             Assert.Contains("F1-C15", codes);
             Assert.Contains("F1-C13", codes);
             Assert.Contains("F1-C11", codes);
-            Assert.Contains("CG004", codes);
+            Assert.Contains("F1-CG004", codes);
             Assert.Contains("F1-CG007", codes);
             Assert.False((bool)ds.ERREUR_SYNTHESE.Rows.Find("F1-C08")["Bloquant"]);
             Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM CHARGE1"));
@@ -103,7 +103,8 @@ namespace Aramis.Tests
             Assert.Equal(new[] { "250,00", "800,00", "0" }, Resultat.Rapport(ds, "R0031").Select(l => l.Split(';')[1]));
             Assert.Equal(new[] { "47", "79", "0" }, Resultat.Rapport(ds, "R003").Select(l => l.Split(';')[1]));
 
-            ds = Importer("fImpCharge2MatAchat", "101;1;20022016;05012016;1;250,00", "102;2;15032016;15012017;2;800,00");
+            ds = Importer("fImpCharge2MatAchat", "101;1;20022016;05012016;1;250,00", "102;2;15032016;15012017;2;800,00", "101;1;05012016;20022016;1;8O0,00");
+            Assert.Equal(new[] { 3 }, Resultat.Lignes(ds, "F2-CG004"));
             Assert.Contains("F2-C05", Resultat.Codes(ds));
             Assert.Contains("F2-C12", Resultat.Codes(ds));
             Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM CHARGE2"));
@@ -112,13 +113,15 @@ namespace Aramis.Tests
         [Fact]
         public void Fichier3_ConsommationsEnregistreesAvecExportEtRegles()
         {
-            dsControle ds = Importer("fImpCharge3Autres", "101;12;150,00;10012016;2;10;", "102;10;820,40;15032016;1;;3400892088310", "103;17;95,00;05012016;4;;", "101;16;60,00;05022016;2;3;");
+            dsControle ds = Importer("fImpCharge3Autres", "101;12;150,00;10012016;2;10;", "102;10;820,40;15032016;1;;3400892088310", "", "103;17;95,00;05012016;4;;", "101;16;60,00;05022016;2;3;");
             Assert.Empty(Resultat.Codes(ds));
+            Assert.Equal(new[] { "10;25,00", "Non Renseigné;50,0", "3;25,00" }, Resultat.Rapport(ds, "R020"));
             Assert.Equal(new[] { 1, 1, 1, 2 }, Etat.BaseEtab.Selection("SELECT NumSequence FROM CHARGE3 ORDER BY id").Select(l => System.Convert.ToInt32(l[0])));
             Assert.Contains("SP;93531012;150,00", File.ReadAllLines(Etat.EtabEnCours.CheminEtablissement + "Export\\ExportFichier3.txt"));
 
-            ds = Importer("fImpCharge3Autres", "101;16;60,00;12012016;5;;", "103;12;80,00;15102015;1;;", "102;15;40,00;15032016;2;2;1234567", "102;12;6000,00;15032016;2;2;");
+            ds = Importer("fImpCharge3Autres", "101;16;60,00;12012016;5;;", "103;12;80,00;15102015;1;;", "102;15;40,00;15032016;2;2;1234567", "102;12;6000,00;15032016;2;2;", "101;12;15O,00;10012016;2;10;");
             List<string> codes = Resultat.Codes(ds);
+            Assert.Contains("F3-CG004", codes);
             Assert.Contains("F3-C13", codes);
             Assert.Contains("F3-C04", codes);
             Assert.Contains("F3-C22", codes);
@@ -134,10 +137,12 @@ namespace Aramis.Tests
             Assert.Equal(3, Etat.BaseEtab.Selection("SELECT * FROM CHARGE4").Count);
             Assert.Equal(new[] { "6250,00", "120,00" }, Resultat.Rapport(ds, "R005").Select(l => l.Split(';')[1]));
 
-            ds = Importer("fImpCharge4CptTiers", "101;30;0;10012016;1;", "102;31;120,00;20012017;2;5", "101;30;20,00;01012016;1;");
+            ds = Importer("fImpCharge4CptTiers", "101;30;0;10012016;1;", "102;31;120,00;20012017;2;5", "101;30;20,00;01012016;1;", "101;;20,00;01012016;1;", "102;31;1x0,00;20032016;2;5");
             Assert.Contains("F4-C03", Resultat.Codes(ds));
             Assert.Contains("F4-C15", Resultat.Codes(ds));
-            Assert.Contains("F4-C04", Resultat.Codes(ds));
+            // la date est contrôlée selon sa nature, même sans type de dépense
+            Assert.Equal(new[] { 3, 4 }, Resultat.Lignes(ds, "F4-C04"));
+            Assert.Contains("F4-CG004", Resultat.Codes(ds));
             Assert.Empty(Etat.BaseEtab.Selection("SELECT * FROM CHARGE4"));
         }
 
@@ -162,6 +167,12 @@ namespace Aramis.Tests
             Assert.Empty(Resultat.Codes(ds));
             Assert.Equal(new object[] { 16L }, Etat.BaseEtab.Selection("SELECT SUM(Nb_UO) FROM FICHIER8")[0].ToArray());
             Assert.Equal("16;9221235", Assert.Single(Resultat.Rapport(ds, "R019")));
+
+            // un fichier introuvable n'est pas annoncé importé sur le résultat de l'import précédent
+            ucImportFichier import = Fenetre.Champ<ucImportFichier>(_ecran, "fImpFichier8");
+            import.CheminTextBox = Fichier("absent.txt");
+            Fenetre.Cliquer(import, "btnEnregistrer_Click");
+            Assert.Contains("introuvable", _boites.Textes.Last());
 
             ds = Importer("fImpFichier8", "101;9221235;0;15012016", "102;93531011;4;20032016");
             Assert.Contains("F8-C01", Resultat.Codes(ds));

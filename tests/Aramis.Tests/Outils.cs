@@ -115,6 +115,12 @@ namespace Aramis.Tests
             return ds.ERREUR_SYNTHESE.Rows.Cast<System.Data.DataRow>().Select(erreur => (string)erreur["Code"]).ToList();
         }
 
+        /// <summary>Numéros des lignes relevées sous un code d'erreur.</summary>
+        public static List<int> Lignes(dsControle ds, string code)
+        {
+            return ds.Tables["ERREUR_DETAIL"].Rows.Cast<System.Data.DataRow>().Where(erreur => (string)erreur["Code"] == code).Select(erreur => (int)erreur["NumLigne"]).ToList();
+        }
+
         /// <summary>Lignes de données d'un rapport, valeurs séparées par ;</summary>
         public static List<string> Rapport(dsControle ds, string numRapport)
         {
