@@ -132,7 +132,7 @@ namespace Quatevia.ENCC.AramisBase.SERVICE
                 csv.WriteLine("Ligne;Code erreur;Libellé;Bloquant;Contenu de la ligne");
                 foreach (DataRow erreur in ds.Tables["ERREUR_DETAIL"].Rows)
                 {
-                    csv.WriteLine(erreur["NumLigne"] + ";" + erreur["Code"] + ";" + erreur["Libelle"] + ";" + ((bool)erreur["Bloquant"] ? "Oui" : "Non") + ";" + erreur["Ligne"]);
+                    csv.WriteLine(erreur["NumLigne"] + ";" + erreur["Code"] + ";" + ChampCsv(erreur["Libelle"]) + ";" + ((bool)erreur["Bloquant"] ? "Oui" : "Non") + ";" + erreur["Ligne"]);
                 }
             }
 
@@ -151,7 +151,7 @@ namespace Quatevia.ENCC.AramisBase.SERVICE
                 csv.WriteLine("Code erreur;Libellé;Nombre;Bloquant");
                 foreach (DataRow erreur in ds.ERREUR_SYNTHESE.Rows)
                 {
-                    csv.WriteLine(erreur["Code"] + ";" + erreur["Libelle"] + ";" + erreur["Nombre"] + ";" + ((bool)erreur["Bloquant"] ? "Oui" : "Non"));
+                    csv.WriteLine(erreur["Code"] + ";" + ChampCsv(erreur["Libelle"]) + ";" + erreur["Nombre"] + ";" + ((bool)erreur["Bloquant"] ? "Oui" : "Non"));
                 }
                 foreach (DataRow rapport in ds.Tables["RAPPORT"].Rows)
                 {
@@ -168,6 +168,13 @@ namespace Quatevia.ENCC.AramisBase.SERVICE
                     }
                 }
             }
+        }
+
+        /// <summary>Champ d'un CSV : entre guillemets s'il contient le séparateur ou un guillemet.</summary>
+        private static string ChampCsv(object valeur)
+        {
+            string texte = Convert.ToString(valeur);
+            return texte.IndexOf(P_SEP) < 0 && texte.IndexOf('"') < 0 ? texte : "\"" + texte.Replace("\"", "\"\"") + "\"";
         }
 
         private static void AjouterLigneRapport(dsControle ds, DataRow ligneRapport, bool entete, object[] valeurs)

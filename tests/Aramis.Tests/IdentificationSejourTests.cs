@@ -73,10 +73,12 @@ namespace Aramis.Tests
             string[] erreurs = File.ReadAllLines(Etat.EtabEnCours.CheminFichiers + "ErreurFichier0.csv");
             Assert.Contains(erreurs, ligne => ligne.StartsWith("3;CG007;") && ligne.EndsWith("000000999;A2016-0099"));
 
-            // Une ligne en erreur avant la dernière ligne, valide
-            File.WriteAllText(Fichier("fichier0.txt"), "000000999;A2016-0099\n000000101;A2016-0001\n");
+            // Une ligne en erreur avant la dernière ligne, valide ; une ligne sans délimiteur
+            File.WriteAllText(Fichier("fichier0.txt"), "000000999;A2016-0099\n000000103\n000000101;A2016-0001\n");
             new Fichier0_Srv().ControleFichierIdentificationSejour(Fichier("fichier0.txt"));
             Assert.False(new FichierImportSrv().RecupererFichierImportParId(0).ImportOK);
+            Assert.Contains("2;CG001;\"Le délimiteur « ; » est absent de la ligne\";Oui;000000103",
+                            File.ReadAllLines(Etat.EtabEnCours.CheminFichiers + "ErreurFichier0.csv"));
         }
 
         [Fact]
