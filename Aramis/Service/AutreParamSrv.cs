@@ -158,7 +158,7 @@ namespace Quatevia.ENCC.Aramis.Service
                 
                 if (!Etat.BaseEtab.ExecuterRequete(INSERT_OR_REPLACE_AUTRE_PARAM, format))
                 {
-                    throw new Exception(string.Format(Message.ERREUR_INSERTION_TABLE, CREER_TABLE_AUTRE_PARAM));
+                    throw new Exception(string.Format(Message.ERREUR_INSERTION_TABLE, INSERT_OR_REPLACE_AUTRE_PARAM));
                 }
             }
             catch (Exception ex)

@@ -14,6 +14,8 @@ namespace Quatevia.ENCC.Aramis.Service
 
         private DateTime _datMin = new DateTime(Etat.ANNEE_EN_COURS, 1, 1);
         private DateTime _datMax = new DateTime(Etat.ANNEE_EN_COURS, 12, 31);
+        // un seul générateur : créés coup sur coup, des générateurs tireraient les mêmes nombres
+        private Random _randomNbJour = new Random();
 
         /// <summary>
         /// test 2011 OQN
@@ -829,8 +831,7 @@ namespace Quatevia.ENCC.Aramis.Service
         {
             if (r.DateSortieSejour == default(DateTime))
             { return r.DateEntreeSejour; }
-                Random randomNbJour = new Random();
-                int nbjr = randomNbJour.Next(1,10);
+                int nbjr = _randomNbJour.Next(1,10);
                 DateTime df = r.DateEntreeSejour.AddDays(nbjr);
                 if (df <= r.DateSortieSejour)
                 { return df; }
@@ -843,11 +844,12 @@ namespace Quatevia.ENCC.Aramis.Service
                 StreamWriter fileOut1 = new StreamWriter(dirpath + "992156026.RFS.txt", false, Encoding.Default);
                 StreamWriter fileOut2 = new StreamWriter(dirpath + "992156026.RPSS.txt", false, Encoding.Default);
                 
-                StreamReader og5 = new StreamReader(dirpath + "992156026.2011.0.rpss.txt", Encoding.Default);
+                StreamReader og5 = null;
 
                 string finess = "992156026";
                 try
                 {
+                og5 = new StreamReader(dirpath + "992156026.2011.0.rpss.txt", Encoding.Default);
                 String line5 = "";
                 int cpt = 999000000;
                 while ((line5 = og5.ReadLine()) != null)
